@@ -1,0 +1,5 @@
+public class SaveDebugDataEntity
+{
+	public bool updated;
+    public long dummyId;
+}

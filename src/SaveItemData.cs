@@ -1,0 +1,6 @@
+public class SaveItemData
+{
+    public int id;
+    public string name;
+    public int number;
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+
+public class SaveItemDataEntity
+{
+    public List<SaveItemData> itemDataList;
+
+    public bool TryGetValue(int keyid,out SaveItemData pnfile)
+    {
+        pnfile = itemDataList.Find(x => x.id == keyid); ;
+        if (pnfile != null)
+        {
+            return true;
+        }
+        return false;
+    }
+   
+
+    public void DeleteSavePngFile(SaveItemData saveentity)
+    {
+        itemDataList.RemoveAll(x => (x.id == saveentity.id));
+        itemDataList.Remove(saveentity);
+
+    }
+    public void AddItem(int keyid, string name, int number)
+    {
+        SaveItemData savedata = null;
+        bool isExist = TryGetValue(keyid, out savedata);
+        if (isExist == true)
+        {
+            return;
+        }
+        savedata = new SaveItemData();
+        savedata.id = keyid;
+        savedata.name = name;
+        savedata.number = number;
+        itemDataList.Add(savedata);
+        
+    }
+    public bool UpdateItem(int keyid, int number)
+    {
+        SaveItemData savedata = null;
+        if (TryGetValue(keyid, out savedata))
+        {
+            savedata.number = number;
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+}

@@ -36,8 +36,8 @@ public class CollectionScene : ManagedScene {
 		AlviZa.Task.SetSystemInit(false);
 		// Both the panel and camera lookups point at the same camera object; Dispose resets these
 		// shared parameters.
-		AlviZa.Library.ConstParams.FindGameObjectPanel = "CollectionScene/UI Root/Camera";
-		AlviZa.Library.ConstParams.FindGameObjectCamera = "CollectionScene/UI Root/Camera";
+		AlviZa.ConstParams.FindGameObjectPanel = "CollectionScene/UI Root/Camera";
+		AlviZa.ConstParams.FindGameObjectCamera = "CollectionScene/UI Root/Camera";
 
 		fCollectionManager = AlviZa.Task.SAddTask(typeof(Reverie.SceneGame.NCollection.CollectionManager), "_collectionManager", null) as Reverie.SceneGame.NCollection.CollectionManager;
         fCollectionManager.uispritelist = uispritesamnale;
@@ -88,7 +88,7 @@ public class CollectionScene : ManagedScene {
 	}
 	
 	public override IEnumerator Dispose() {
-		AlviZa.Library.ConstParams.ResetParams();
+		AlviZa.ConstParams.ResetParams();
 		yield break;
 	}
 	

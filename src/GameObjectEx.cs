@@ -15,7 +15,7 @@ public static class GameObjectEx
     }
 
     //! ゲームオブジェクトからname(名前)がconがゲームオブジェクトをオブジェクトを再帰にを探して返す
-    public static GameObject FindChildRecursively(GameObject obj, string name)
+    public static GameObject FindChildRecursively(this GameObject obj, string name)
     {
         // Depth-first: a match deeper in an earlier child wins over a direct child that comes
         // later.

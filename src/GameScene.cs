@@ -2,12 +2,9 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEditor;
 using ExcelMaster;
-using UnityEngine.SocialPlatforms;
 using UniLinq;
 using UniRx;
-using UniRx.Triggers;
 
 
 public class GameScene : ManagedScene
@@ -426,7 +423,7 @@ public class GameScene : ManagedScene
 			// types.
 			int sum = mstBalls.Select(e => e.percent).Sum();
 			mBallLotteryTbl = new byte[sum];
-			for (var mstBallDataLength = mstBalls.Count
+			for (int mstBallDataLength = mstBalls.Count
 				, top = 0
 				, i = 0
 				; i < mstBallDataLength

@@ -1,6 +1,5 @@
 using System.Collections;
 using AlviZa;
-using AlviZa.Library;
 using Reverie;
 using Reverie.SceneGame;
 using Reverie.SceneGame.NResult;

@@ -24,5 +24,25 @@ namespace AlviZa {
 		public static readonly int SORTORDER_WIPE = 20;
 		/// <summary>レイヤー：ダイアログ用ＵＩ</summary>
 		public static readonly float LAYER_DIALOG_UI = -150.0f;
+
+		/// <summary>メニュースプライトの親パネルのオブジェクト名</summary>
+		public static string FindGameObjectPanel;
+		/// <summary>2D UI カメラのオブジェクト名</summary>
+		public static string FindGameObjectCamera;
+		/// <summary>メインカメラのオブジェクト名</summary>
+		public static string FindGameObjectCamera_main;
+
+		static ConstParams()
+		{
+			ResetParams();
+		}
+
+		/// <summary>シーンが書き換えたオブジェクト名を規定値に戻す</summary>
+		public static void ResetParams()
+		{
+			FindGameObjectPanel = "UI Root/Camera";
+			FindGameObjectCamera = "UI Root/Camera";
+			FindGameObjectCamera_main = "Main Camera";
+		}
 	}
 }

@@ -9,7 +9,6 @@ using System.Text;
 using UnityEngine;
 
 
-using AlviZa.Library;
 
 #endregion
 namespace AlviZa

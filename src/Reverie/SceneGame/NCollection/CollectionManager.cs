@@ -1,9 +1,7 @@
 using AlviZa;
 using System;
 using System.Collections.Generic;
-using Reverie.SceneGame.NDlgSNSShare;
 using UnityEngine;
-using Gfw;
 
 namespace Reverie.SceneGame.NCollection
 {

@@ -2,7 +2,6 @@ using AlviZa;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Gfw;
 
 namespace Reverie.SceneGame.NResult
 {

@@ -1,8 +1,5 @@
 using AlviZa;
-using Reverie.SceneGame.NCharacter;
-using Reverie.SceneGame.NAd;
 using UnityEngine;
-using Gfw;
 
 namespace Reverie.SceneGame.NResult
 {

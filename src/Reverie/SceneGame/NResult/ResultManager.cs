@@ -1,9 +1,6 @@
 using AlviZa;
-using Reverie.SceneGame.NCharacter;
 using System;
-using Reverie.SceneGame.NAd;
 using UnityEngine;
-using Gfw;
 
 namespace Reverie.SceneGame.NResult
 {

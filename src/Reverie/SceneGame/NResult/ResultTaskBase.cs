@@ -1,5 +1,4 @@
 using AlviZa;
-using Reverie.SceneGame.NCharacter;
 using UnityEngine;
 namespace Reverie.SceneGame.NResult
 {

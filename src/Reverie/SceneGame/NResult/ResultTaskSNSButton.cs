@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using AlviZa;
 using AlviZa.Scene;
-using AlviZa.Menu;
-using AlviZa.EasingFunction;
 using UnityEngine;
 using System;
 using LitJson;
 
-using Script.LocalPush;
-using Reverie.Manager;
 
 namespace Reverie.SceneGame.NResult
 {

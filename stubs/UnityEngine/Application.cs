@@ -1,0 +1,299 @@
+// Stand-in for the Unity engine (not the engine itself): application, time, input, screen, logging,
+// resources and the WWW request.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
+	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static LogCallback logCallbacks;
+
+		public static event LogCallback logMessageReceived
+		{
+			add { logCallbacks += value; }
+			remove { logCallbacks -= value; }
+		}
+
+		public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
+
+		public static string loadedLevelName { get; internal set; }
+		public static int targetFrameRate { get; set; }
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+
+		public static string persistentDataPath { get { return Folder("persistent"); } }
+		public static string temporaryCachePath { get { return Folder("cache"); } }
+
+		static string Folder(string name)
+		{
+			var path = Path.Combine(Environment.CurrentDirectory, name);
+			Directory.CreateDirectory(path);
+			return path;
+		}
+
+		public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL " + url); }
+
+		public static void Quit() { Player.quit = true; }
+
+		public static void LoadLevel(string name) { Runtime.pendingLoads.Add(new KeyValuePair<string, bool>(name, false)); }
+		public static void LoadLevelAdditive(string name) { Runtime.pendingLoads.Add(new KeyValuePair<string, bool>(name, true)); }
+		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return Operation(); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { LoadLevelAdditive(name); return Operation(); }
+
+		static AsyncOperation Operation()
+		{
+			var op = new AsyncOperation();
+			Runtime.pendingOps.Add(op);
+			return op;
+		}
+	}
+
+	public static class Time
+	{
+		public const float Step = 1f / 60f;
+		static float mTimeScale = 1f;
+		static double mTime, mUnscaledTime;
+
+		public static float time { get { return (float)mTime; } }
+		public static float unscaledTime { get { return (float)mUnscaledTime; } }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float deltaTime { get { return Step * mTimeScale; } }
+		public static float unscaledDeltaTime { get { return Step; } }
+		public static float fixedDeltaTime { get; set; } = Step;
+		public static int frameCount { get; private set; }
+		public static float timeScale { get { return mTimeScale; } set { mTimeScale = value; } }
+
+		internal static void Advance()
+		{
+			frameCount++;
+			mUnscaledTime += 1.0 / 60;
+			mTime += mTimeScale / 60.0;
+		}
+
+		internal static void Reset()
+		{
+			mTime = mUnscaledTime = 0;
+			frameCount = 0;
+			mTimeScale = 1f;
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 720; } }
+		public static int height { get { return 1280; } }
+		public static float dpi { get { return 320; } }
+		public static bool fullScreen { get; set; }
+		public static int sleepTimeout { get; set; }
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return false; } }
+
+		static void Write(LogType type, string prefix, object message)
+		{
+			var text = message == null ? "Null" : message.ToString();
+			Console.WriteLine(prefix + text);
+			if (Application.logCallbacks != null) Application.logCallbacks(text, Environment.StackTrace, type);
+		}
+
+		public static void Log(object message) { Write(LogType.Log, "", message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", message); }
+		public static void LogError(object message) { Write(LogType.Error, "Error: ", message); }
+		public static void LogException(Exception exception) { Write(LogType.Exception, "Exception: ", exception); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+	}
+
+	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public class Gyroscope
+	{
+		public bool enabled { get; set; }
+		public Quaternion attitude { get { return Quaternion.identity; } }
+		public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
+		public Vector3 rotationRate { get { return Vector3.zero; } }
+		public Vector3 userAcceleration { get { return Vector3.zero; } }
+	}
+
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		static readonly Gyroscope mGyro = new Gyroscope();
+
+		/// <summary>Holds a key down for the coming frame (the player's key command).</summary>
+		internal static void PressKey(KeyCode key) { keysDown.Add(key); }
+		internal static void EndFrame() { keysDown.Clear(); }
+
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
+		public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
+		public static Gyroscope gyro { get { return mGyro; } }
+		public static bool multiTouchEnabled { get; set; }
+	}
+
+	public static class SystemInfo
+	{
+		public static bool supportsGyroscope { get { return false; } }
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		public static string deviceUniqueIdentifier { get { return "0"; } }
+		public static string deviceModel { get { return "stand-in"; } }
+	}
+
+	public static class RenderSettings
+	{
+		public static bool fog { get; set; }
+	}
+
+	public class TextAsset : Object
+	{
+		internal string mText;
+		public string text { get { return mText; } }
+		public byte[] bytes { get { return Encoding.UTF8.GetBytes(mText); } }
+	}
+
+	public class AssetBundle : Object
+	{
+		public Object Load(string name) { return Resources.Load(name); }
+		public Object Load(string name, Type type) { return Resources.Load(name); }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	public static class Resources
+	{
+		internal static string Root
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"); }
+		}
+
+		/// <summary>
+		/// Reads Resources/path.txt as a TextAsset, Resources/path.json as the ScriptableObject it
+		/// names with "$type", and gives a blank GameObject for anything else (missing art).
+		/// </summary>
+		public static Object Load(string path)
+		{
+			var file = Path.Combine(Root, path);
+			if (File.Exists(file + ".txt"))
+				return new TextAsset { name = Path.GetFileName(path), mText = File.ReadAllText(file + ".txt") };
+			if (File.Exists(file + ".json"))
+			{
+				var json = LitJson.JsonMapper.ToObject(File.ReadAllText(file + ".json"));
+				var type = Runtime.FindAnyType((string)json["$type"]);
+				var asset = (Object)Activator.CreateInstance(type);
+				asset.name = Path.GetFileName(path);
+				JsonFields.Fill(asset, json);
+				return asset;
+			}
+			return new GameObject(Path.GetFileName(path), true);
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+		public static Object Load(string path, Type type) { return Load(path); }
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+		public static void UnloadAsset(Object asset) { }
+	}
+
+	public sealed class WWWForm
+	{
+		internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		public byte[] data
+		{
+			get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)).ToArray())); }
+		}
+	}
+
+	/// <summary>A real HTTP request, made on a worker thread; yield it to wait for the answer.</summary>
+	public class WWW : IDisposable
+	{
+		volatile bool mDone;
+		byte[] mBytes = new byte[0];
+
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return mDone; } }
+		public float progress { get { return mDone ? 1f : 0f; } }
+		public byte[] bytes { get { return mBytes; } }
+		public string text { get { return Encoding.UTF8.GetString(mBytes); } }
+
+		public WWW(string url) : this(url, (byte[])null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data) { }
+
+		public WWW(string url, byte[] postData)
+		{
+			this.url = url;
+			new Thread(() => Request(postData)) { IsBackground = true }.Start();
+		}
+
+		void Request(byte[] postData)
+		{
+			try
+			{
+				var req = (HttpWebRequest)WebRequest.Create(url);
+				req.Timeout = 30000;
+				if (postData != null)
+				{
+					req.Method = "POST";
+					req.ContentType = "application/x-www-form-urlencoded";
+					using (var s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
+				}
+				using (var res = req.GetResponse())
+				using (var s = res.GetResponseStream())
+				using (var ms = new MemoryStream())
+				{
+					s.CopyTo(ms);
+					mBytes = ms.ToArray();
+				}
+			}
+			catch (WebException e)
+			{
+				var res = e.Response as HttpWebResponse;
+				error = res != null ? (int)res.StatusCode + " " + res.StatusDescription : e.Message;
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+			}
+			mDone = true;
+		}
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+
+		public void Dispose() { }
+	}
+}

@@ -1,0 +1,22 @@
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Starts the player on a scene with no save, as on a new device.</summary>
+	static class Harness
+	{
+		public static string SaveFile
+		{
+			get { return Path.Combine(Application.persistentDataPath, BinUtil.GetMD5Hash(PlayerData.DATA_KEY)); }
+		}
+
+		public static void FreshStart(string scene)
+		{
+			File.Delete(SaveFile);
+			Player.Start(scene);
+		}
+	}
+}

@@ -35,7 +35,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+		/// <summary>NotReachable: these machines have no internet. Tests that serve HTTP locally set it.</summary>
+		public static NetworkReachability internetReachability { get; set; }
 
 		public static string persistentDataPath { get { return Folder("persistent"); } }
 		public static string temporaryCachePath { get { return Folder("cache"); } }

@@ -46,6 +46,15 @@ namespace AlviZa.LibWWW
 			}
 		}
 
+		//タイムアウトもエラーとして終了を知らせる
+		override protected void FinishedDelegateDispose ()
+		{
+			base.FinishedDelegateDispose ();
+			if (finishFunc != null) {
+				finishFunc (this);
+			}
+		}
+
 		private static void dlog (string msg)
 		{
 		}

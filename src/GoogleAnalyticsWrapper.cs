@@ -102,7 +102,7 @@ public class GoogleAnalyticsWrapper : CGoogleAnalytics
 	/// <summary>
 	/// Does nothing while no wrapper is alive, so callers need no null check.
 	/// </summary>
-	public static void OnTrackEvent(string _category, string _label, string _action, int _value)
+	public static void OnTrackEvent(string _category, string _label, string _action, int _value = 0)
 	{
 		if( sInstance!=null)
 			sInstance.TrackEvent(_category, _label, _action, _value);

@@ -25,6 +25,9 @@ public class SoundManager : MonoBehaviour
         }
     }
 
+    //! 重ね再生数
+    public static class PlayID { public const int SE_2 = 2; }
+
     /// <summary>
     /// Unknown ids are silently ignored.
     /// </summary>

@@ -47,8 +47,8 @@ public class SoundResources : MonoBehaviour {
 
 	public SoundResource GetResource(string id)
 	{
-		// Throws KeyNotFoundException for unknown ids; ids are clip asset names.
-		return mResourceTable[id];
+		// Unknown ids give null; ids are clip asset names.
+		return mResourceTable.ContainsKey(id) ? mResourceTable[id] : null;
 	}
 	void Awake()
 	{

@@ -195,7 +195,8 @@ public class TitleScene : ManagedScene
 		{
 			fAdInterstitialShowing = true;
 			SceneGame.Common.AdfurikunManagerCountTimer.GetInstance().setCallback_Inter(Evmevio.AdfurikunLib.MyAdfurikunManager.AdInterstitialID.BackPage, CallbackClosedInterstitial);
-			SceneGame.Common.AdfurikunManagerCountTimer.GetInstance().ShowAdfurikunIntersAd(Evmevio.AdfurikunLib.MyAdfurikunManager.AdInterstitialID.BackPage);
+			if(!SceneGame.Common.AdfurikunManagerCountTimer.GetInstance().ShowAdfurikunIntersAd(Evmevio.AdfurikunLib.MyAdfurikunManager.AdInterstitialID.BackPage))
+				CallbackClosedInterstitial(0,false);
 		},true);
 	}
 

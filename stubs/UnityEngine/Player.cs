@@ -21,7 +21,7 @@ namespace UnityEngine
 			Start(args.Length > 0 ? args[0] : "BootScene");
 			string line;
 			while (!quit && (line = Console.ReadLine()) != null) Command(line);
-			Quit();
+			if (!quit) Quit();
 			return 0;
 		}
 
@@ -80,7 +80,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Fills an asset's fields by name from the JSON object that Resources reads.</summary>
+	/// <summary>
+	/// Fills an asset's or a scene behaviour's fields by name from a JSON object; a name given for
+	/// an asset field (an AudioClip, say) makes a blank asset of that name (missing art).
+	/// </summary>
 	internal static class JsonFields
 	{
 		internal static void Fill(object target, LitJson.JsonData json)
@@ -104,6 +107,12 @@ namespace UnityEngine
 				return type.IsArray ? a : Activator.CreateInstance(type, a);
 			}
 			if (type == typeof(string)) return v.IsString ? (string)v : v.ToJson();
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				var asset = (Object)Activator.CreateInstance(type, true);
+				asset.name = (string)v;
+				return asset;
+			}
 			if (v.IsObject)
 			{
 				var o = Activator.CreateInstance(type);

@@ -20,16 +20,20 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The scenes: a load makes a root GameObject named like the scene and adds these behaviours.
+		/// Resources/Scenes/NAME.json may give a behaviour serialized values that no placeholder can.
 		/// </summary>
 		internal static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
 			{ "BootScene", new[] { "BootScene" } },
 			{ "CommonUI", new[] { "UIRoot", "CommonUI" } },
 			{ "SplashScene", new[] { "SplashScene" } },
-			{ "GoogleAnalytics", new string[0] },
+			{ "GoogleAnalytics", new[] { "GoogleAnalyticsWrapper" } },
 			{ "Adfurikun", new[] { "AdfurikunManagerCountTimer", "BootAdfurikunTask", "MovieRewardCallTask" } },
 			{ "AdIntersitialScene", new[] { "AdInterstitialScene" } },
 			{ "LocalPush", new string[0] },
-			{ "TitleScene", new string[0] },
+			{ "TitleScene", new[] { "TitleScene" } },
+			{ "GameScene", new string[0] },
+			{ "CollectionScene", new string[0] },
+			{ "SoundManager", new[] { "SoundResources", "SoundManager" } },
 			{ "EmptyScene", new string[0] },
 		};
 
@@ -333,9 +337,12 @@ namespace UnityEngine
 			Application.loadedLevelName = name;
 			var root = new GameObject(name);
 			root.activeSelfFlag = false;
+			var data = System.IO.Path.Combine(Resources.Root, "Scenes/" + name + ".json");
+			var values = System.IO.File.Exists(data) ? LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(data)) : null;
 			foreach (var b in behaviours)
 			{
 				var c = root.AddComponent(b);
+				if (values != null && values.Keys.Contains(b)) JsonFields.Fill(c, values[b]);
 				FillPlaceholders(c, root, 0);
 			}
 			root.SetActive(true);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
@@ -28,21 +27,12 @@ namespace Game.Tests
 		}
 
 		HttpListener server;
-		readonly List<string> log = new List<string>();
-
-		public AdTests()
-		{
-			Application.logMessageReceived += Record;
-		}
 
 		public void Dispose()
 		{
-			Application.logMessageReceived -= Record;
 			Application.internetReachability = NetworkReachability.NotReachable;
 			if (server != null) server.Abort();
 		}
-
-		void Record(string message, string stack, LogType type) { log.Add(message); }
 
 		/// <summary>Serves every request with the body, or never answers when it is null.</summary>
 		void Serve(int status, string body)
@@ -106,7 +96,7 @@ namespace Game.Tests
 
 			// step2 200: the 6th launch does not reach the count, so no ad is asked for and the
 			// launch is counted.
-			Assert.DoesNotContain("Ad: no interstitial ready for AD_2_PAUSE", log);
+			Assert.DoesNotContain("Ad: no interstitial ready for AD_2_PAUSE", Harness.Logged);
 			Assert.Equal(6, PlayerData.InterAdForAppLaunchTimes);
 
 			// step1 2 and time1 60 s for the splash counter.
@@ -128,7 +118,7 @@ namespace Game.Tests
 				.GetComponent<AlviZa.LibWWW.MasterConnectionWWWClientWrapperTask>().fWWWClient.Timeout = 0.5f);
 
 			// Default step 5 and interval 1 s: the 6th launch asks for the boot interstitial.
-			Assert.Contains("Ad: no interstitial ready for AD_2_PAUSE", log);
+			Assert.Contains("Ad: no interstitial ready for AD_2_PAUSE", Harness.Logged);
 			Assert.Equal(6, PlayerData.InterAdForAppLaunchTimes);
 		}
 

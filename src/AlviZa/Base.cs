@@ -99,12 +99,6 @@ namespace AlviZa
 			f_pauseGroup = pauseGroup;
 		}
 
-		///	ポーズグループの取得
-		public PauseGroup GetPauseGroup()
-		{
-			return f_pauseGroup;
-		}
-
 		///	名前の取得
 		public string GetName()
 		{

@@ -18,7 +18,6 @@ namespace AlviZa
 		//	フィールド
 		protected TouchStatus[]	f_touchStatus = new TouchStatus[SystemWork.TOUCH_MAX];	//タッチの状態
 		private GameObject		f_image;				//画像
-		private string			f_imageName;			//画像名
 		private Color			f_color = Color.white;	//色
 		private bool			f_visible = true;		//表示するか
 
@@ -34,17 +33,10 @@ namespace AlviZa
 			{
 				pdb.LoadImage(imageName);
 			}
-			f_imageName = imageName;
 			f_image = Instantiate(pdb.GetImage(imageName)) as GameObject;
 			f_image.name = imageName;
 			f_image.transform.parent = transform;
 			f_image.SetActive(f_visible);
-		}
-
-		///	画像名の取得
-		public string GetImageName()
-		{
-			return f_imageName;
 		}
 
 		///	色の設定

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 
@@ -296,5 +297,48 @@ namespace UnityEngine
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
 		public void Dispose() { }
+	}
+
+	/// <summary>
+	/// Fills an asset's or a scene behaviour's fields by name from a JSON object; a name given for
+	/// an asset field (an AudioClip, say) makes a blank asset of that name (missing art).
+	/// </summary>
+	internal static class JsonFields
+	{
+		internal static void Fill(object target, LitJson.JsonData json)
+		{
+			foreach (var key in json.Keys)
+			{
+				var f = target.GetType().GetField(key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) f.SetValue(target, Convert(json[key], f.FieldType));
+			}
+		}
+
+		static object Convert(LitJson.JsonData v, Type type)
+		{
+			if (v == null) return null;
+			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+			{
+				var elem = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+				var items = Enumerable.Range(0, v.Count).Select(i => Convert(v[i], elem)).ToArray();
+				var a = Array.CreateInstance(elem, items.Length);
+				items.CopyTo(a, 0);
+				return type.IsArray ? a : Activator.CreateInstance(type, a);
+			}
+			if (type == typeof(string)) return v.IsString ? (string)v : v.ToJson();
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				var asset = (Object)Activator.CreateInstance(type, true);
+				asset.name = (string)v;
+				return asset;
+			}
+			if (v.IsObject)
+			{
+				var o = Activator.CreateInstance(type);
+				Fill(o, v);
+				return o;
+			}
+			return System.Convert.ChangeType(v.ToString(), type, System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -41,11 +42,17 @@ namespace Game.Tests
 		[Fact]
 		public void ChangeUnloadsAndDisposesTheOldSceneThenPreloadsAndInitsTheNext()
 		{
-			SceneManager.ChangeScene("SceneB", new RecordingContext());
-			Assert.True(CommonUI.Instance.LockCover.gameObject.activeSelf);
-			Player.Wait(1f);
+			using (SceneManager.ChangeSceneEventDispatcher.Subscribe(scene => RecordingScene.Log.Add("changed to " + scene)))
+			{
+				SceneManager.ChangeScene("SceneB", new RecordingContext());
+				Assert.True(CommonUI.Instance.LockCover.gameObject.activeSelf);
+				Player.Wait(0.1f);
+				Assert.Single(CommonUI.Instance.OverlayController.Children);
+				Player.Wait(1f);
+			}
 
-			Assert.Equal(new[] { "SceneA.Unload", "SceneA.Dispose", "PreLoad", "SceneB.SetContext", "SceneB.Init" }, RecordingScene.Log);
+			Assert.Equal(new[] { "SceneA.Unload", "SceneA.Dispose", "PreLoad", "SceneB.SetContext", "SceneB.Init", "changed to SceneB" }, RecordingScene.Log);
+			Assert.Empty(CommonUI.Instance.OverlayController.Children);
 			Assert.Null(GameObject.Find("SceneA"));
 			Assert.NotNull(GameObject.Find("Preloaded"));
 			Assert.False(CommonUI.Instance.LockCover.gameObject.activeSelf);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -22,11 +23,20 @@ namespace Game.Tests
 			get { return Path.Combine(Application.persistentDataPath, BinUtil.GetMD5Hash(PlayerData.DATA_KEY)); }
 		}
 
+		/// <summary>Also clears what a new process would not remember.</summary>
 		public static void FreshStart(string scene)
 		{
 			File.Delete(SaveFile);
 			Logged.Clear();
+			Reset(typeof(SoundManager), "mCurrentBgmHandle", null);
+			Reset(typeof(TitleScene), "mGameTutorialDisplayed", false);
+			Reset(typeof(TitleScene), "mIsInit", true);
 			Player.Start(scene);
+		}
+
+		static void Reset(System.Type type, string field, object value)
+		{
+			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 		}
 	}
 }

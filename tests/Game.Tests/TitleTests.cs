@@ -1,4 +1,3 @@
-using System.Reflection;
 using SceneGame.Common;
 using UnityEngine;
 using Xunit;
@@ -16,7 +15,6 @@ namespace Game.Tests
 		/// </summary>
 		public TitleTests()
 		{
-			typeof(TitleScene).GetField("mGameTutorialDisplayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			Harness.FreshStart("BootScene");
 			Player.Wait(0.2f);
 			Player.Command("send SplashScene OnTapScreen");
@@ -27,7 +25,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstStartOpensTheTutorialAndTheStartAfterItClosedChangesToTheGame()
 		{
-			Assert.Contains("Sound.Play(bgm_menu)", Harness.Logged);
+			Assert.True(GameObject.Find("SoundManager/bgm_menu").GetComponent<AudioSource>().isPlaying);
 			Assert.Contains("Analytics screenview: Title", Harness.Logged);
 
 			Player.Command("send TitleScene OnClickGameStartButton");
@@ -43,6 +41,7 @@ namespace Game.Tests
 			Assert.Contains("Sound.Play(se_cancel)", Harness.Logged);
 
 			Player.Command("send TitleScene OnClickGameStartButton");
+			Player.Step();
 			Assert.Null(GameObject.Find("SoundManager/bgm_menu"));
 			Player.Wait(1f);
 			Assert.NotNull(GameObject.Find("GameScene"));

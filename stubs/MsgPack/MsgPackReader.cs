@@ -117,24 +117,12 @@ namespace MsgPack
 			return true;
 		}
 		
-		// Reads the Length bytes of the current raw value as UTF-8. The bytes are
-		// taken in chunks, so a bogus Length fails at the end of the stream instead
-		// of deciding the size of an allocation.
+		// Reads the Length bytes of the current raw value as UTF-8.
 		public string ReadRawString()
 		{
-			using (var ms = new MemoryStream())
-			{
-				var chunk = new byte[Math.Min(Length, 4096u)];
-				uint left = Length;
-				while (left > 0)
-				{
-					int n = (int)Math.Min(left, (uint)chunk.Length);
-					ReadValueRaw(chunk, 0, n);
-					ms.Write(chunk, 0, n);
-					left -= (uint)n;
-				}
-				return Encoding.UTF8.GetString(ms.GetBuffer(), 0, (int)ms.Length);
-			}
+			var buf = new byte[Length];
+			ReadValueRaw(buf, 0, buf.Length);
+			return Encoding.UTF8.GetString(buf);
 		}
 		
 		// Reads exactly count bytes of raw payload; throws FormatException if the

@@ -51,7 +51,7 @@ namespace Evmevio.AdfurikunLib
 
 		public void ShowAdfurikunIntersAd(AdInterstitialID id)
 		{
-			Debug.Log("Ad: no interstitial ready for " + id);
+			Debug.Log("Ad: no interstitial ready (id " + (int)id + ")");
 			if (mCallbackInter != null) mCallbackInter((int)id, false);
 		}
 

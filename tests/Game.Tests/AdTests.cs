@@ -96,7 +96,7 @@ namespace Game.Tests
 
 			// step2 200: the 6th launch does not reach the count, so no ad is asked for and the
 			// launch is counted.
-			Assert.DoesNotContain("Ad: no interstitial ready for AD_2_PAUSE", Harness.Logged);
+			Assert.DoesNotContain("Ad: no interstitial ready (id 1)", Harness.Logged);
 			Assert.Equal(6, PlayerData.InterAdForAppLaunchTimes);
 
 			// step1 2 and time1 60 s for the splash counter.
@@ -118,7 +118,7 @@ namespace Game.Tests
 				.GetComponent<AlviZa.LibWWW.MasterConnectionWWWClientWrapperTask>().fWWWClient.Timeout = 0.5f);
 
 			// Default step 5 and interval 1 s: the 6th launch asks for the boot interstitial.
-			Assert.Contains("Ad: no interstitial ready for AD_2_PAUSE", Harness.Logged);
+			Assert.Contains("Ad: no interstitial ready (id 1)", Harness.Logged);
 			Assert.Equal(6, PlayerData.InterAdForAppLaunchTimes);
 		}
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 {
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
 	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
 
 	public static class Application
@@ -30,11 +29,7 @@ namespace UnityEngine
 
 		public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
 
-		public static string loadedLevelName { get; internal set; }
 		public static int targetFrameRate { get; set; }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
 		/// <summary>NotReachable: these machines have no internet. Tests that serve HTTP locally set it.</summary>
 		public static NetworkReachability internetReachability { get; set; }
@@ -70,27 +65,23 @@ namespace UnityEngine
 	{
 		public const float Step = 1f / 60f;
 		static float mTimeScale = 1f;
-		static double mTime, mUnscaledTime;
+		static double mTime;
 
 		public static float time { get { return (float)mTime; } }
-		public static float unscaledTime { get { return (float)mUnscaledTime; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float deltaTime { get { return Step * mTimeScale; } }
 		public static float unscaledDeltaTime { get { return Step; } }
-		public static float fixedDeltaTime { get; set; } = Step;
 		public static int frameCount { get; private set; }
 		public static float timeScale { get { return mTimeScale; } set { mTimeScale = value; } }
 
 		internal static void Advance()
 		{
 			frameCount++;
-			mUnscaledTime += 1.0 / 60;
 			mTime += mTimeScale / 60.0;
 		}
 
 		internal static void Reset()
 		{
-			mTime = mUnscaledTime = 0;
+			mTime = 0;
 			frameCount = 0;
 			mTimeScale = 1f;
 		}
@@ -100,9 +91,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 720; } }
 		public static int height { get { return 1280; } }
-		public static float dpi { get { return 320; } }
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
 	}
 
 	public static class Debug
@@ -120,9 +108,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", message); }
 		public static void LogError(object message) { Write(LogType.Error, "Error: ", message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, "Exception: ", exception); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
@@ -154,25 +139,17 @@ namespace UnityEngine
 		internal static void EndFrame() { keysDown.Clear(); }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
 		public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
 		public static Gyroscope gyro { get { return mGyro; } }
-		public static bool multiTouchEnabled { get; set; }
 	}
 
 	public static class SystemInfo
 	{
 		public static bool supportsGyroscope { get { return false; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "0"; } }
-		public static string deviceModel { get { return "stand-in"; } }
 	}
 
 	public static class RenderSettings
@@ -184,14 +161,12 @@ namespace UnityEngine
 	{
 		internal string mText;
 		public string text { get { return mText; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(mText); } }
 	}
 
 	public class AssetBundle : Object
 	{
 		public Object Load(string name) { return Resources.Load(name); }
 		public Object Load(string name, Type type) { return Resources.Load(name); }
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 
 	public static class Resources
@@ -222,22 +197,8 @@ namespace UnityEngine
 			return new GameObject(Path.GetFileName(path), true);
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-		public static Object Load(string path, Type type) { return Load(path); }
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
-		public static void UnloadAsset(Object asset) { }
-	}
-
-	public sealed class WWWForm
-	{
-		internal List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data
-		{
-			get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)).ToArray())); }
-		}
 	}
 
 	/// <summary>A real HTTP request, made on a worker thread; yield it to wait for the answer.</summary>
@@ -246,34 +207,22 @@ namespace UnityEngine
 		volatile bool mDone;
 		byte[] mBytes = new byte[0];
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0f; } }
 		public byte[] bytes { get { return mBytes; } }
 		public string text { get { return Encoding.UTF8.GetString(mBytes); } }
 
-		public WWW(string url) : this(url, (byte[])null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data) { }
-
-		public WWW(string url, byte[] postData)
+		public WWW(string url)
 		{
-			this.url = url;
-			new Thread(() => Request(postData)) { IsBackground = true }.Start();
+			new Thread(() => Request(url)) { IsBackground = true }.Start();
 		}
 
-		void Request(byte[] postData)
+		void Request(string url)
 		{
 			try
 			{
 				var req = (HttpWebRequest)WebRequest.Create(url);
 				req.Timeout = 30000;
-				if (postData != null)
-				{
-					req.Method = "POST";
-					req.ContentType = "application/x-www-form-urlencoded";
-					using (var s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
-				}
 				using (var res = req.GetResponse())
 				using (var s = res.GetResponseStream())
 				using (var ms = new MemoryStream())

@@ -23,14 +23,12 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 	}
 
 	public sealed class GUILayer : Behaviour { }
 
 	public sealed class AudioListener : Behaviour
 	{
-		public static float volume { get; set; }
 	}
 
 	public sealed class AudioClip : Object
@@ -42,7 +40,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, playOnAwake;
+		public bool loop;
 		public float volume = 1f;
 		public int timeSamples;
 		bool mPlaying;
@@ -55,15 +53,12 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal int hash, shortHash;
+		internal int hash;
 		internal float time;
 
 		public int nameHash { get { return hash; } }
-		public int fullPathHash { get { return hash; } }
-		public int shortNameHash { get { return shortHash; } }
 		public float normalizedTime { get { return time; } }
 		public float length { get { return 1f; } }
-		public bool IsName(string name) { return Animator.StringToHash(name) == hash || Animator.StringToHash(name) == shortHash; }
 	}
 
 	/// <summary>Animation is not simulated: Play records the state that GetCurrentAnimatorStateInfo reports.</summary>
@@ -76,8 +71,7 @@ namespace UnityEngine
 		{
 			var full = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
 			mState = new AnimatorStateInfo {
-				hash = StringToHash(full), shortHash = StringToHash(full.Substring(full.LastIndexOf('.') + 1)),
-				time = Math.Max(0f, normalizedTime) };
+				hash = StringToHash(full), time = Math.Max(0f, normalizedTime) };
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return mState; }
@@ -96,8 +90,7 @@ namespace UnityEngine
 
 	public sealed class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
+		public bool Play() { return true; }
 	}
 
 	public class Collider : Component
@@ -105,15 +98,9 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public sealed class BoxCollider : Collider
-	{
-		public Vector3 center, size;
-	}
+	public sealed class BoxCollider : Collider { }
 
-	public class Collider2D : Behaviour
-	{
-		public bool isTrigger;
-	}
+	public class Collider2D : Behaviour { }
 
 	public sealed class CircleCollider2D : Collider2D
 	{
@@ -139,6 +126,5 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 }

@@ -251,12 +251,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour mb, string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Send(mb, methodName);
-		}
-
 		//---------------------------------------------------------------------
 		// Frame loop
 		//---------------------------------------------------------------------
@@ -334,7 +328,6 @@ namespace UnityEngine
 				pendingDestroy.Clear();
 			}
 			Console.WriteLine("[engine] scene " + name + (additive ? " loaded additively" : " loaded"));
-			Application.loadedLevelName = name;
 			var root = new GameObject(name);
 			root.activeSelfFlag = false;
 			var data = System.IO.Path.Combine(Resources.Root, "Scenes/" + name + ".json");
@@ -511,7 +504,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

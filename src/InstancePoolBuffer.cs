@@ -63,7 +63,7 @@ public abstract class InstancePoolBuffer<Type> where Type : class
     //! バッファリングされているインスタンスをすべて解放
     public virtual void Dispose()
     {
-        foreach (Type obj in this.mUseingObjects)
+        foreach (Type obj in this.mUseingObjects.ToArray())
         {
             this.FreeObject(obj);
         }

@@ -178,7 +178,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Reads Resources/path.txt as a TextAsset, Resources/path.json as the ScriptableObject it
-		/// names with "$type", and gives a blank GameObject for anything else (missing art).
+		/// names with "$type" or else as a prefab (JsonFields.Build), and gives a blank GameObject
+		/// for anything else (missing art).
 		/// </summary>
 		public static Object Load(string path)
 		{
@@ -188,6 +189,7 @@ namespace UnityEngine
 			if (File.Exists(file + ".json"))
 			{
 				var json = LitJson.JsonMapper.ToObject(File.ReadAllText(file + ".json"));
+				if (!json.Keys.Contains("$type")) return JsonFields.Build(json, Path.GetFileName(path), null, true);
 				var type = Runtime.FindAnyType((string)json["$type"]);
 				var asset = (Object)Activator.CreateInstance(type);
 				asset.name = Path.GetFileName(path);
@@ -250,31 +252,59 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Fills an asset's or a scene behaviour's fields by name from a JSON object; a name given for
-	/// an asset field (an AudioClip, say) makes a blank asset of that name (missing art).
+	/// an asset field (an AudioClip, say) makes a blank asset of that name (missing art). A JSON
+	/// object given for a GameObject or component field is a view: an object built by Build under
+	/// the behaviour's object.
+	/// A view: {"name": ..., "active": false, "children": [views], "TYPE": {fields}, ...}; each
+	/// other key names a component to add, with its field values.
 	/// </summary>
 	internal static class JsonFields
 	{
-		internal static void Fill(object target, LitJson.JsonData json)
+		static readonly string[] NodeKeys = { "name", "active", "children" };
+
+		internal static GameObject Build(LitJson.JsonData node, string name, Transform parent, bool asset)
+		{
+			var g = new GameObject(node.Keys.Contains("name") ? (string)node["name"] : name, asset);
+			if (node.Keys.Contains("active")) g.activeSelfFlag = (bool)node["active"];
+			if (parent != null) g.transform.SetParent(parent, false);
+			foreach (var key in node.Keys)
+			{
+				if (Array.IndexOf(NodeKeys, key) >= 0) continue;
+				var c = g.AddComponent(Runtime.FindType(key));
+				Fill(c, node[key], g);
+			}
+			if (node.Keys.Contains("children"))
+				for (var i = 0; i < node["children"].Count; i++) Build(node["children"][i], "GameObject", g.transform, asset);
+			return g;
+		}
+
+		internal static void Fill(object target, LitJson.JsonData json, GameObject owner = null)
 		{
 			foreach (var key in json.Keys)
 			{
 				var f = target.GetType().GetField(key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (f != null) f.SetValue(target, Convert(json[key], f.FieldType));
+				if (f != null) f.SetValue(target, Convert(json[key], f.FieldType, key, owner));
 			}
 		}
 
-		static object Convert(LitJson.JsonData v, Type type)
+		static object Convert(LitJson.JsonData v, Type type, string name, GameObject owner)
 		{
 			if (v == null) return null;
 			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
 			{
 				var elem = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-				var items = Enumerable.Range(0, v.Count).Select(i => Convert(v[i], elem)).ToArray();
+				var items = Enumerable.Range(0, v.Count).Select(i => Convert(v[i], elem, name + i, owner)).ToArray();
 				var a = Array.CreateInstance(elem, items.Length);
 				items.CopyTo(a, 0);
 				return type.IsArray ? a : Activator.CreateInstance(type, a);
 			}
 			if (type == typeof(string)) return v.IsString ? (string)v : v.ToJson();
+			if (v.IsObject && owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			{
+				var g = Build(v, name, owner.transform, owner.isAsset);
+				if (type == typeof(GameObject)) return g;
+				return g.GetComponent(type) ?? g.AddComponent(type);
+			}
 			if (typeof(Object).IsAssignableFrom(type))
 			{
 				var asset = (Object)Activator.CreateInstance(type, true);
@@ -284,7 +314,7 @@ namespace UnityEngine
 			if (v.IsObject)
 			{
 				var o = Activator.CreateInstance(type);
-				Fill(o, v);
+				Fill(o, v, owner);
 				return o;
 			}
 			return System.Convert.ChangeType(v.ToString(), type, System.Globalization.CultureInfo.InvariantCulture);

@@ -61,20 +61,30 @@ namespace UnityEngine
 		public float length { get { return 1f; } }
 	}
 
-	/// <summary>Animation is not simulated: Play records the state that GetCurrentAnimatorStateInfo reports.</summary>
+	/// <summary>
+	/// Animation is not simulated: Play records the state that GetCurrentAnimatorStateInfo reports,
+	/// whose normalized time runs on with the clock at the animator's speed (every state is 1 s).
+	/// </summary>
 	public sealed class Animator : Behaviour
 	{
 		public float speed = 1f;
 		AnimatorStateInfo mState;
+		float mStartTime;
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
 			var full = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
 			mState = new AnimatorStateInfo {
 				hash = StringToHash(full), time = Math.Max(0f, normalizedTime) };
+			mStartTime = Time.time;
 		}
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return mState; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			var state = mState;
+			state.time += (Time.time - mStartTime) * speed;
+			return state;
+		}
 
 		/// <summary>FNV-1a over the name's characters.</summary>
 		public static int StringToHash(string name)

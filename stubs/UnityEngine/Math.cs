@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not the engine itself): the value types and maths the scripts use.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -121,9 +122,13 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
 	}
 
-	/// <summary>3D physics is not simulated: a ray hits nothing.</summary>
+	/// <summary>3D physics is not simulated: with no geometry to test, a ray hits every enabled collider.</summary>
 	public static class Physics
 	{
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+		{
+			return Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled)
+				.Select(c => new RaycastHit { collider = c }).ToArray();
+		}
 	}
 }

@@ -229,17 +229,19 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
+		/// <summary>The first active object at the path, among all objects of the same names.</summary>
 		public static GameObject Find(string name)
 		{
 			var parts = name.Trim('/').Split('/');
-			foreach (var g in Runtime.objects.ToArray())
-			{
-				if (g.name != parts[0] || !g.activeInHierarchy) continue;
-				var t = g.transform;
-				for (var i = 1; i < parts.Length && t != null; i++) t = t.FindChild(parts[i]);
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
-			return null;
+			return Runtime.objects.ToArray().Where(g => g.name == parts[0] && g.activeInHierarchy)
+				.Select(g => Find(g, parts, 1)).FirstOrDefault(g => g != null);
+		}
+
+		static GameObject Find(GameObject g, string[] parts, int i)
+		{
+			if (i == parts.Length) return g;
+			return g.transform.children.Where(c => c.go.name == parts[i] && c.go.activeInHierarchy)
+				.Select(c => Find(c.go, parts, i + 1)).FirstOrDefault(x => x != null);
 		}
 	}
 

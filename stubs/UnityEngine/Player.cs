@@ -1,10 +1,15 @@
 // Stand-in for the Unity engine (not the engine itself): the player. It loads the first scene, runs
 // frames of 1/60 s and, between frames, reads typed commands from standard input:
 //   wait SECONDS              run frames for that long
-//   send PATH METHOD [ARGPATH] SendMessage METHOD to the active object at PATH (a wired button's tap)
+//   send PATH METHOD [ARG]    SendMessage METHOD to the active object at PATH (a wired button's tap);
+//                             ARG is the object at that path, or that component of it where the
+//                             method takes one, or else the word itself (OnPress true)
 //   key NAME                  hold a key down for one frame (key Escape is Android's back)
+//   pause true|false          the app goes to the background and back (OnApplicationPause)
+//   show PATH                 each active object under PATH, indented, with its text or sprite
 //   quit                      quit (also at the end of input)
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -44,6 +49,27 @@ namespace UnityEngine
 			quit = true;
 		}
 
+		/// <summary>The object at the path, its component that the method takes, or the word as the parameter's type.</summary>
+		static object Argument(GameObject target, string method, string word)
+		{
+			var type = target.GetComponents<MonoBehaviour>().Select(c => Runtime.FindMethod(c.GetType(), method, 1))
+				.Where(m => m != null).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault() ?? typeof(object);
+			var found = GameObject.Find(word);
+			if (typeof(Component).IsAssignableFrom(type)) return found == null ? null : found.GetComponent(type);
+			if (found != null && type.IsAssignableFrom(typeof(GameObject))) return found;
+			return type == typeof(object) ? word : Convert.ChangeType(word, type, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		static void Show(GameObject g, string indent)
+		{
+			var label = g.GetComponent<UILabel>();
+			var sprite = g.GetComponent<UISprite>();
+			Console.WriteLine(indent + g.name + (label != null ? " \"" + label.text.Replace("\n", "\\n") + "\"" : "")
+				+ (sprite != null ? " [" + sprite.spriteName + "]" : ""));
+			foreach (var c in g.transform.children.ToArray())
+				if (c.gameObject.activeSelf) Show(c.gameObject, indent + "  ");
+		}
+
 		public static void Command(string line)
 		{
 			var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -60,7 +86,15 @@ namespace UnityEngine
 						Console.WriteLine("send: no active object at " + words[1]);
 						break;
 					}
-					target.SendMessage(words[2], words.Length > 3 ? GameObject.Find(words[3]) : null);
+					target.SendMessage(words[2], words.Length > 3 ? Argument(target, words[2], words[3]) : null);
+					break;
+				case "pause":
+					Runtime.SendAll("OnApplicationPause", bool.Parse(words[1]), 1);
+					break;
+				case "show":
+					var shown = GameObject.Find(words[1]);
+					if (shown == null) Console.WriteLine("show: no active object at " + words[1]);
+					else Show(shown, "");
 					break;
 				case "key":
 					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));

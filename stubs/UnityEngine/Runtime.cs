@@ -31,7 +31,8 @@ namespace UnityEngine
 			{ "AdIntersitialScene", new[] { "AdInterstitialScene" } },
 			{ "LocalPush", new string[0] },
 			{ "TitleScene", new[] { "TitleScene" } },
-			{ "GameScene", new string[0] },
+			{ "GameScene", new[] { "GameScene", "Productor" } },
+			{ "ResultScene", new string[0] },
 			{ "CollectionScene", new string[0] },
 			{ "SoundManager", new[] { "SoundResources", "SoundManager" } },
 			{ "EmptyScene", new string[0] },
@@ -335,7 +336,7 @@ namespace UnityEngine
 			foreach (var b in behaviours)
 			{
 				var c = root.AddComponent(b);
-				if (values != null && values.Keys.Contains(b)) JsonFields.Fill(c, values[b]);
+				if (values != null && values.Keys.Contains(b)) JsonFields.Fill(c, values[b], root);
 				FillPlaceholders(c, root, 0);
 			}
 			root.SetActive(true);

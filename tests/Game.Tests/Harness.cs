@@ -34,7 +34,7 @@ namespace Game.Tests
 			Player.Start(scene);
 		}
 
-		static void Reset(System.Type type, string field, object value)
+		public static void Reset(System.Type type, string field, object value)
 		{
 			type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 		}

@@ -205,7 +205,8 @@ public class ResultBootScene : ManagedScene {
 
 	public void OnOpenDialogOpenCollection(string message, System.Action action)
 	{
-		var obj = CommonUI.OpenDialog(OpenCollectionDialogPrefab);
+		// The action runs once the dialog is closed, by its close button or by a tap on the cover.
+		var obj = CommonUI.OpenDialog(OpenCollectionDialogPrefab, action);
 		var dialog = obj.GetComponent<OpenCollectionDialog>();
 		dialog.SetMessage(message);
 		dialog.AddActionCloseButton(()=> {
@@ -213,9 +214,6 @@ public class ResultBootScene : ManagedScene {
 			// it harmlessly.
 			dialog.Close();
             dlog("close dialog");
-            if(action != null) {
-                action();
-            }
         });
 	}
 

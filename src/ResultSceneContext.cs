@@ -164,7 +164,7 @@ public class ResultSceneContext : ManagedSceneContext
 				GameObject _gameobject = null;
 				_gameobject = (GameObject)loader.Get (path_ + name_);
 				//同期処理
-				PrefabDatabase.GetInstance ().LoadPrefabSyncGameObject (_gameobject, name_, path_, PrefabDatabase.PrefabDatabaseType.Menu);
+				PrefabDatabase.GetInstance ().LoadPrefabSyncGameObject (_gameobject, name_, path_, PrefabDatabase.PrefabDatabaseType.Menu, (int)AssetBundleManager.AssetBundleType.Resource1);
 			}
 		}
 	}

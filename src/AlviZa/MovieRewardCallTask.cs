@@ -1,3 +1,4 @@
+using System.Linq;
 using Evmevio.AdfurikunLib;
 
 namespace AlviZa
@@ -8,6 +9,9 @@ namespace AlviZa
 	/// </summary>
 	public class MovieRewardCallTask : Task
 	{
+		/// <summary>動画リワードで貰えるラケット(getrewardtype)</summary>
+		private const int MASTER_ID_MOVIE = 1;
+
 		private static MovieRewardCallTask f_instance = null;
 
 		public MyAdfurikunManager adfmgr;					//広告マネージャ
@@ -22,6 +26,31 @@ namespace AlviZa
 		{
 			base.OnAwake();
 			f_instance = this;
+		}
+
+		public override void OnStart()
+		{
+			base.OnStart();
+			adfmgr.myAdfurikunMovieManager.onMovieFinished = OnMovieFinished;
+		}
+
+		///	動画を見終わった：リワードのラケットをpawnrateの重みで選んで渡す
+		private void OnMovieFinished()
+		{
+			var list = ExcelMasterData.MstItemDataList.FindAll(e => e.getrewardtype == MASTER_ID_MOVIE);
+			int random = UnityEngine.Random.Range(0, list.ConvertAll(e => e.pawnrate).Sum());
+			foreach (var item in list)
+			{
+				random -= item.pawnrate;
+				if (random < 0)
+				{
+					if (fcallback != null)
+					{
+						fcallback(item.id);
+					}
+					return;
+				}
+			}
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the ad service's Unity wrapper (not the service): no ad is ever ready, so no banner,
-// interstitial or reward movie is shown, and an interstitial request answers "not shown".
+// interstitial or reward movie is shown, and an interstitial request answers "not shown". Only a
+// test's own call readies a reward movie (RewardUtility.prepared) and plays it to its end (Finish).
 using UnityEngine;
 
 namespace Evmevio.AdfurikunLib
@@ -30,7 +31,8 @@ namespace Evmevio.AdfurikunLib
 
 		public class RewardUtility
 		{
-			public bool isPreparedMovieReward() { return false; }
+			internal bool prepared;
+			public bool isPreparedMovieReward() { return prepared; }
 		}
 
 		public class MovieManager
@@ -38,6 +40,14 @@ namespace Evmevio.AdfurikunLib
 			public bool PlayPrepared;
 			public bool PlayPrepareMiss;
 			public RewardUtility adfurikunRewardUtility = new RewardUtility();
+			/// <summary>Called when a reward movie has been watched to its end.</summary>
+			public System.Action onMovieFinished;
+
+			internal void Finish()
+			{
+				PlayPrepared = false;
+				if (onMovieFinished != null) onMovieFinished();
+			}
 		}
 
 		public MovieManager myAdfurikunMovieManager = new MovieManager();
@@ -57,8 +67,11 @@ namespace Evmevio.AdfurikunLib
 
 		public bool PlayMovieReward()
 		{
-			myAdfurikunMovieManager.PlayPrepareMiss = true;
-			return false;
+			var prepared = myAdfurikunMovieManager.adfurikunRewardUtility.isPreparedMovieReward();
+			myAdfurikunMovieManager.PlayPrepared = prepared;
+			myAdfurikunMovieManager.PlayPrepareMiss = !prepared;
+			myAdfurikunMovieManager.adfurikunRewardUtility.prepared = false;
+			return prepared;
 		}
 
 		public void reloadMovieReward() { }

@@ -255,12 +255,14 @@ namespace UnityEngine
 	/// an asset field (an AudioClip, say) makes a blank asset of that name (missing art). A JSON
 	/// object given for a GameObject or component field is a view: an object built by Build under
 	/// the behaviour's object.
-	/// A view: {"name": ..., "active": false, "children": [views], "TYPE": {fields}, ...}; each
-	/// other key names a component to add, with its field values.
+	/// A view: {"name": ..., "active": false, "prefab": true, "children": [views], "TYPE": {fields},
+	/// ...}; each other key names a component to add, with its field values. A prefab view is built
+	/// as an asset, outside the scene. A string given for such a field is the path of an object
+	/// built before it under the behaviour's object.
 	/// </summary>
 	internal static class JsonFields
 	{
-		static readonly string[] NodeKeys = { "name", "active", "children" };
+		static readonly string[] NodeKeys = { "name", "active", "prefab", "children" };
 
 		internal static GameObject Build(LitJson.JsonData node, string name, Transform parent, bool asset)
 		{
@@ -299,9 +301,11 @@ namespace UnityEngine
 				return type.IsArray ? a : Activator.CreateInstance(type, a);
 			}
 			if (type == typeof(string)) return v.IsString ? (string)v : v.ToJson();
-			if (v.IsObject && owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+			if (owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 			{
-				var g = Build(v, name, owner.transform, owner.isAsset);
+				var prefab = v.IsObject && v.Keys.Contains("prefab");
+				var g = v.IsString ? owner.transform.Find((string)v).gameObject
+					: Build(v, name, prefab ? null : owner.transform, prefab || owner.isAsset);
 				if (type == typeof(GameObject)) return g;
 				return g.GetComponent(type) ?? g.AddComponent(type);
 			}

@@ -230,18 +230,21 @@ namespace UnityEngine
 		}
 
 		/// <summary>The first active object at the path, among all objects of the same names.</summary>
-		public static GameObject Find(string name)
+		public static GameObject Find(string name) { return Find(name, null); }
+
+		/// <summary>As Find; a path part equal to wildcard matches any name (the player's "*").</summary>
+		internal static GameObject Find(string name, string wildcard)
 		{
 			var parts = name.Trim('/').Split('/');
 			return Runtime.objects.ToArray().Where(g => g.name == parts[0] && g.activeInHierarchy)
-				.Select(g => Find(g, parts, 1)).FirstOrDefault(g => g != null);
+				.Select(g => Find(g, parts, 1, wildcard)).FirstOrDefault(g => g != null);
 		}
 
-		static GameObject Find(GameObject g, string[] parts, int i)
+		static GameObject Find(GameObject g, string[] parts, int i, string wildcard)
 		{
 			if (i == parts.Length) return g;
-			return g.transform.children.Where(c => c.go.name == parts[i] && c.go.activeInHierarchy)
-				.Select(c => Find(c.go, parts, i + 1)).FirstOrDefault(x => x != null);
+			return g.transform.children.Where(c => (c.go.name == parts[i] || parts[i] == wildcard) && c.go.activeInHierarchy)
+				.Select(c => Find(c.go, parts, i + 1, wildcard)).FirstOrDefault(x => x != null);
 		}
 	}
 

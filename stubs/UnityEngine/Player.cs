@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (not the engine itself): the player. It loads the first scene, runs
-// frames of 1/60 s and, between frames, reads typed commands from standard input:
+// frames of 1/60 s and, between frames, reads typed commands from standard input (a word with
+// spaces stands in double quotes):
+//   (a path part "*" matches any name, the first active match counts)
 //   wait SECONDS              run frames for that long
 //   send PATH METHOD [ARG]    SendMessage METHOD to the active object at PATH (a wired button's tap);
 //                             ARG is the object at that path, or that component of it where the
@@ -10,6 +12,7 @@
 //   quit                      quit (also at the end of input)
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -54,9 +57,10 @@ namespace UnityEngine
 		{
 			var type = target.GetComponents<MonoBehaviour>().Select(c => Runtime.FindMethod(c.GetType(), method, 1))
 				.Where(m => m != null).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault() ?? typeof(object);
-			var found = GameObject.Find(word);
+			var found = GameObject.Find(word, "*");
 			if (typeof(Component).IsAssignableFrom(type)) return found == null ? null : found.GetComponent(type);
 			if (found != null && type.IsAssignableFrom(typeof(GameObject))) return found;
+			if (type == typeof(GameObject)) return null;
 			return type == typeof(object) ? word : Convert.ChangeType(word, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
@@ -72,7 +76,7 @@ namespace UnityEngine
 
 		public static void Command(string line)
 		{
-			var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			var words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToArray();
 			if (words.Length == 0) return;
 			switch (words[0])
 			{
@@ -80,19 +84,21 @@ namespace UnityEngine
 					Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
 					break;
 				case "send":
-					var target = GameObject.Find(words[1]);
+					var target = GameObject.Find(words[1], "*");
 					if (target == null)
 					{
 						Console.WriteLine("send: no active object at " + words[1]);
 						break;
 					}
-					target.SendMessage(words[2], words.Length > 3 ? Argument(target, words[2], words[3]) : null);
+					var arg = words.Length > 3 ? Argument(target, words[2], words[3]) : null;
+					if (words.Length > 3 && arg == null) Console.WriteLine("send: no active object at " + words[3]);
+					else target.SendMessage(words[2], arg);
 					break;
 				case "pause":
 					Runtime.SendAll("OnApplicationPause", bool.Parse(words[1]), 1);
 					break;
 				case "show":
-					var shown = GameObject.Find(words[1]);
+					var shown = GameObject.Find(words[1], "*");
 					if (shown == null) Console.WriteLine("show: no active object at " + words[1]);
 					else Show(shown, "");
 					break;

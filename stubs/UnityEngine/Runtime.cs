@@ -20,7 +20,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// The scenes: a load makes a root GameObject named like the scene and adds these behaviours.
-		/// Resources/Scenes/NAME.json may give a behaviour serialized values that no placeholder can.
+		/// Resources/Scenes/NAME.json may give a behaviour serialized values that no placeholder can,
+		/// and under "children" the views the root holds besides.
 		/// </summary>
 		internal static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]> {
 			{ "BootScene", new[] { "BootScene" } },
@@ -32,7 +33,7 @@ namespace UnityEngine
 			{ "LocalPush", new string[0] },
 			{ "TitleScene", new[] { "TitleScene" } },
 			{ "GameScene", new[] { "GameScene", "Productor" } },
-			{ "ResultScene", new string[0] },
+			{ "ResultScene", new[] { "ResultBootScene" } },
 			{ "CollectionScene", new string[0] },
 			{ "SoundManager", new[] { "SoundResources", "SoundManager" } },
 			{ "EmptyScene", new string[0] },
@@ -333,6 +334,8 @@ namespace UnityEngine
 			root.activeSelfFlag = false;
 			var data = System.IO.Path.Combine(Resources.Root, "Scenes/" + name + ".json");
 			var values = System.IO.File.Exists(data) ? LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(data)) : null;
+			if (values != null && values.Keys.Contains("children"))
+				for (var i = 0; i < values["children"].Count; i++) JsonFields.Build(values["children"][i], "GameObject", root.transform, false);
 			foreach (var b in behaviours)
 			{
 				var c = root.AddComponent(b);

@@ -13,6 +13,7 @@ namespace Game.Tests
 		public static void Title()
 		{
 			typeof(PlayerData).TypeInitializer.Invoke(null, null);
+			PlayerData.CollectionSaveData = null;
 			Harness.FreshStart("BootScene");
 			Player.Wait(0.2f);
 			Player.Command("send SplashScene OnTapScreen");
@@ -196,7 +197,7 @@ namespace Game.Tests
 			Assert.Equal(3, Play.Game.Life);
 			Player.Wait(6f);
 			Assert.NotNull(GameObject.Find("ResultScene"));
-			Assert.Equal(1, PlayerData.PlayCount);
+			Assert.True(PlayerData.HiscoreClearFlag);
 		}
 
 		[Fact]

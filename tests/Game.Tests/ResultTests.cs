@@ -156,5 +156,73 @@ namespace Game.Tests
 			Assert.Equal(-1, PlayerData.RacketType);
 			Assert.Contains(Play.Game.ItemDialogRoot[(racket - 1) % 3].GetComponentsInChildren<UILabel>(true)[0].text, new[] { "金のラケット利用！\nスコア2倍！", "銀のラケット利用！\n当たり判定1.5倍！", "銅のラケット利用！\n寝ている人が\n起きづらくなった！" });
 		}
+
+		const string Sns = "snsbase/menu_resultscoresnsbutton/";
+
+		/// <summary>The text of the URL that a tap on the SNS button opens (Application.OpenURL prints it), unescaped.</summary>
+		static string Share(string button, string prefix)
+		{
+			var output = new System.IO.StringWriter();
+			var standard = System.Console.Out;
+			System.Console.SetOut(output);
+			Tap(Sns + button);
+			System.Console.SetOut(standard);
+			var line = "Application.OpenURL " + prefix;
+			foreach (var printed in output.ToString().Split('\n'))
+				if (printed.StartsWith(line)) return System.Uri.UnescapeDataString(printed.Substring(line.Length).TrimEnd('\r'));
+			return null;
+		}
+
+		[Fact]
+		public void FirstTwitterShareOpensTheIntentWithRallyAndScoreAndGrantsARacketTheNextGameUses()
+		{
+			Play.Title();
+			PlayAGame(25);
+			Assert.True(PlayerData.Score >= 1000);
+			Player.Command("send CommonUI/OverlayController/OverlayChildPanel/OpenCollectionDialog/CloseButtonPrefab OnClick");
+			Player.Wait(1f);
+			Tap("button_next");
+
+			Assert.Equal("ラリー" + PlayerData.RarryCount + "回、スコア" + PlayerData.Score.ToString("#,0") + "点！寝ている人を起こさずに打ち返せる？ http://rdrct.it/denkyutennis #サンプルちゃんねる #トミック",
+				Share("button_snstwitter", "https://twitter.com/intent/tweet?text="));
+			Assert.Contains("Analytics event: Result2/TwitterButton/MainScreen/0", Harness.Logged);
+			Assert.True(PlayerData.TwitterRewarded);
+
+			// 180 frames after the share, the racket dialog with an SNS reward racket.
+			const string dialog = Menu + "menu_dialog_racket";
+			Assert.Null(GameObject.Find(dialog));
+			Player.Wait(2f);
+			Assert.NotNull(GameObject.Find(dialog));
+			var racket = PlayerData.RacketType;
+			Assert.Equal(2, ExcelMasterData.MstItemDataList.Find(e => e.id == racket).getrewardtype);
+
+			Player.Command("send \"" + dialog + "/button_return\" OnClick");
+			Player.Wait(2f);
+			Assert.NotNull(GameObject.Find("TitleScene"));
+			Play.Start();
+			Assert.Equal(-1, PlayerData.RacketType);
+			Assert.Equal(racket % 3 == 1 ? "金のラケットミニ利用！\nスコア1.5倍！" : racket % 3 == 2 ? "銀のラケットミニ利用！\n当たり判定1.2倍！" : "銅のラケットミニ利用！\n寝ている人が\n起きづらくなった！",
+				Play.Game.ItemDialogRoot[(racket - 1) % 3].GetComponentsInChildren<UILabel>(true)[0].text);
+		}
+
+		[Fact]
+		public void LineAndReviewOpenTheirPagesAndSharesAlreadyRewardedGrantNothing()
+		{
+			Play.Title();
+			PlayerData.LineRewarded = true;
+			PlayerData.ReviewRewarded = true;
+			PlayerData.HiScore = 100000;
+			PlayAGame(1);
+
+			Assert.Equal("ラリー1回、スコア" + PlayerData.Score + "点だったよ！寝ている人を起こさずに打ち返せる？ http://rdrct.it/denkyutennis",
+				Share("button_snsline", "http://line.naver.jp/R/msg/text/"));
+			Assert.NotNull(Share("button_snsreview", "https://play.google.com/store/apps/details?id="));
+			Assert.Contains("Analytics event: Result2/LineButton/MainScreen/0", Harness.Logged);
+			Assert.Contains("Analytics event: Result2/ReviewButton/MainScreen/0", Harness.Logged);
+
+			Player.Wait(4f);
+			Assert.Null(GameObject.Find(Menu + "menu_dialog_racket"));
+			Assert.Equal(-1, PlayerData.RacketType);
+		}
 	}
 }

@@ -41,6 +41,18 @@ public class UIButton : UIButtonColor
 	}
 }
 
+/// <summary>On a tap, sends functionName to target with the tapped object as argument.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	void OnClick()
+	{
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();

@@ -258,7 +258,7 @@ namespace UnityEngine
 	/// A view: {"name": ..., "active": false, "prefab": true, "children": [views], "TYPE": {fields},
 	/// ...}; each other key names a component to add, with its field values. A prefab view is built
 	/// as an asset, outside the scene. A string given for such a field is the path of an object
-	/// built before it under the behaviour's object.
+	/// built before it under the scene's root ("" for the root itself).
 	/// </summary>
 	internal static class JsonFields
 	{
@@ -304,7 +304,8 @@ namespace UnityEngine
 			if (owner != null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
 			{
 				var prefab = v.IsObject && v.Keys.Contains("prefab");
-				var g = v.IsString ? owner.transform.Find((string)v).gameObject
+				var root = owner.transform.root;
+				var g = v.IsString ? ((string)v == "" ? root : root.Find((string)v)).gameObject
 					: Build(v, name, prefab ? null : owner.transform, prefab || owner.isAsset);
 				if (type == typeof(GameObject)) return g;
 				return g.GetComponent(type) ?? g.AddComponent(type);

@@ -34,7 +34,7 @@ namespace UnityEngine
 			{ "TitleScene", new[] { "TitleScene" } },
 			{ "GameScene", new[] { "GameScene", "Productor" } },
 			{ "ResultScene", new[] { "ResultBootScene" } },
-			{ "CollectionScene", new string[0] },
+			{ "CollectionScene", new[] { "CollectionScene" } },
 			{ "SoundManager", new[] { "SoundResources", "SoundManager" } },
 			{ "EmptyScene", new string[0] },
 		};

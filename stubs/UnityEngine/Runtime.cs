@@ -30,7 +30,7 @@ namespace UnityEngine
 			{ "GoogleAnalytics", new[] { "GoogleAnalyticsWrapper" } },
 			{ "Adfurikun", new[] { "AdfurikunManagerCountTimer", "BootAdfurikunTask", "MovieRewardCallTask" } },
 			{ "AdIntersitialScene", new[] { "AdInterstitialScene" } },
-			{ "LocalPush", new string[0] },
+			{ "LocalPush", new[] { "LocalPushTask" } },
 			{ "TitleScene", new[] { "TitleScene" } },
 			{ "GameScene", new[] { "GameScene", "Productor" } },
 			{ "ResultScene", new[] { "ResultBootScene" } },

@@ -28,7 +28,12 @@ public class BootScene : MonoBehaviour {
 		//テストは設定からの読み込みに
 		WebAPI.WebAPIConf.UseResources = true;
 
-		Boot();
+		// 開発ビルドはデバッグメニューで設定を選んでから起動する
+		if (Debug.isDebugBuild) {
+			DebugBootMenuScene.Open(Boot);
+		} else {
+			Boot();
+		}
 	}
 
 	//---------------------------------------------------------

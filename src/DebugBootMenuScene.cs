@@ -154,6 +154,7 @@ public class DebugBootMenuScene : MonoBehaviour
 			ServerSelector.itemData = servers.Cast<object>().ToList();
 			ServerSelector.items = servers.Select (x => x.ServerName).ToList();
 			EventDelegate.Add(ServerSelector.onChange, UpdatePathLabel);
+			ServerSelector.value = servers[0].ServerName;
 		}
 		
 		void UpdatePathLabel()

@@ -98,6 +98,12 @@ public class UIPopupList : UIWidgetContainer
 		}
 	}
 
+	// A tap on one of the open list's items, reached by SendMessage (the player's `send`).
+	void OnItemClick(string item)
+	{
+		if (items.Contains(item)) value = item;
+	}
+
 	// A value set before Start is kept; otherwise the first item is selected.
 	void Start()
 	{

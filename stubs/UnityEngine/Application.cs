@@ -19,7 +19,7 @@ namespace UnityEngine
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-		internal static LogCallback logCallbacks;
+		internal static LogCallback logCallbacks, registeredCallback;
 
 		public static event LogCallback logMessageReceived
 		{
@@ -27,7 +27,8 @@ namespace UnityEngine
 			remove { logCallbacks -= value; }
 		}
 
-		public static void RegisterLogCallback(LogCallback handler) { logCallbacks = handler; }
+		/// <summary>The one legacy handler, called beside those of logMessageReceived.</summary>
+		public static void RegisterLogCallback(LogCallback handler) { registeredCallback = handler; }
 
 		public static int targetFrameRate { get; set; }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
@@ -95,13 +96,19 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return false; } }
+		/// <summary>False unless the player starts as a development build (--development).</summary>
+		public static bool isDebugBuild { get; internal set; }
 
 		static void Write(LogType type, string prefix, object message)
 		{
 			var text = message == null ? "Null" : message.ToString();
 			Console.WriteLine(prefix + text);
-			if (Application.logCallbacks != null) Application.logCallbacks(text, Environment.StackTrace, type);
+			// The caller's frames, as Unity gives them: the engine's and the runtime's own left out.
+			var trace = string.Join("\n", new System.Diagnostics.StackTrace(2).GetFrames().Select(f => f.GetMethod())
+				.Where(m => m.DeclaringType != null && m.DeclaringType.Namespace != "UnityEngine" && !(m.DeclaringType.Namespace ?? "").StartsWith("System"))
+				.Select(m => m.DeclaringType.Name + ":" + m.Name + "()"));
+			if (Application.logCallbacks != null) Application.logCallbacks(text, trace, type);
+			if (Application.registeredCallback != null) Application.registeredCallback(text, trace, type);
 		}
 
 		public static void Log(object message) { Write(LogType.Log, "", message); }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (not the engine itself): the player. It loads the first scene, runs
+// Stand-in for the Unity engine (not the engine itself): the player. It loads the first scene (or
+// the one its argument names; --development starts it as a development build), runs
 // frames of 1/60 s and, between frames, reads typed commands from standard input (a word with
 // spaces stands in double quotes):
 //   (a path part "*" matches any name, the first active match counts)
@@ -22,7 +23,9 @@ namespace UnityEngine
 
 		public static int Main(string[] args)
 		{
-			Start(args.Length > 0 ? args[0] : "BootScene");
+			Debug.isDebugBuild = args.Contains("--development");
+			var scenes = args.Where(a => a != "--development").ToArray();
+			Start(scenes.Length > 0 ? scenes[0] : "BootScene");
 			string line;
 			while (!quit && (line = Console.ReadLine()) != null) Command(line);
 			if (!quit) Quit();

@@ -37,6 +37,8 @@ namespace UnityEngine
 			{ "CollectionScene", new[] { "CollectionScene" } },
 			{ "SoundManager", new[] { "SoundResources", "SoundManager" } },
 			{ "EmptyScene", new string[0] },
+			{ "DebugBootMenuScene", new[] { "DebugBootMenuScene" } },
+			{ "DebugLogWindow", new[] { "DebugLogWindow" } },
 		};
 
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -9,17 +9,13 @@ namespace Game.Tests
 	{
 		const string Dialog = "CommonUI/OverlayController/OverlayChildPanel/GameOperationDialog";
 
-		/// <summary>
-		/// Boots into a new process's title, taps through the splash, and gives the tutorial
-		/// dialog prefab (a blank placeholder in the title scene) its GameOperationDialog.
-		/// </summary>
+		/// <summary>Boots into a new process's title and taps through the splash.</summary>
 		public TitleTests()
 		{
 			Harness.FreshStart("BootScene");
 			Player.Wait(0.2f);
 			Player.Command("send SplashScene OnTapScreen");
 			Player.Wait(1f);
-			GameObject.Find("TitleScene/GameOperationDialog").AddComponent<GameOperationDialog>();
 		}
 
 		[Fact]
@@ -80,26 +76,16 @@ namespace Game.Tests
 	public class NumberTests
 	{
 		[Fact]
-		public void HiScoreWrittenBeforeTheDigitsFirstFrameShows()
+		public void TitleShowsTheSavedHiScoreInItsDigits()
 		{
-			Player.Start("EmptyScene");
-			var root = new GameObject("hiscoreNumberUISprite");
-			root.SetActive(false);
-			var group = new GameObject("number_00_l_blue0");
-			group.transform.parent = root.transform;
-			for (var i = 0; i < 4; i++)
-			{
-				var digit = new GameObject(i.ToString());
-				digit.transform.parent = group.transform;
-				digit.AddComponent<UISprite>();
-			}
-			var numbers = root.AddComponent<AlviZa.NumberUISprite>();
-			root.SetActive(true);
-
-			// As TitleScene.Start does, whichever Start runs first.
-			numbers.SetNumberValue("number_00_l_blue0", 305L, AlviZa.NumberUISprite.AlignmentType.Right, false);
-			Player.Step();
-			var sprites = group.GetComponentsInChildren<UISprite>(true);
+			Harness.FreshStart("EmptyScene");
+			PlayerData.HiScore = 305;
+			PlayerData.Save();
+			Player.Start("BootScene");
+			Player.Wait(0.2f);
+			Player.Command("send SplashScene OnTapScreen");
+			Player.Wait(1f);
+			var sprites = GameObject.Find("TitleScene/hiscoreNumberUISprite/number_00_l_blue0").GetComponentsInChildren<UISprite>(true);
 			Assert.Equal(new[] { "5", "0", "3" }, new[] { sprites[0].spriteName, sprites[1].spriteName, sprites[2].spriteName });
 			Assert.False(sprites[3].gameObject.activeSelf);
 		}

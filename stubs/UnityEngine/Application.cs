@@ -103,6 +103,7 @@ namespace UnityEngine
 		{
 			var text = message == null ? "Null" : message.ToString();
 			Console.WriteLine(prefix + text);
+			if (Application.logCallbacks == null && Application.registeredCallback == null) return;
 			// The caller's frames, as Unity gives them: the engine's and the runtime's own left out.
 			var trace = string.Join("\n", new System.Diagnostics.StackTrace(2).GetFrames().Select(f => f.GetMethod())
 				.Where(m => m.DeclaringType != null && m.DeclaringType.Namespace != "UnityEngine" && !(m.DeclaringType.Namespace ?? "").StartsWith("System"))
@@ -282,9 +283,15 @@ namespace UnityEngine
 				var c = g.AddComponent(Runtime.FindType(key));
 				Fill(c, node[key], g);
 			}
-			if (node.Keys.Contains("children"))
-				for (var i = 0; i < node["children"].Count; i++) Build(node["children"][i], "GameObject", g.transform, asset);
+			BuildChildren(node, g.transform, asset);
 			return g;
+		}
+
+		/// <summary>The views under the node's "children", built under parent.</summary>
+		internal static void BuildChildren(LitJson.JsonData node, Transform parent, bool asset)
+		{
+			if (node.Keys.Contains("children"))
+				for (var i = 0; i < node["children"].Count; i++) Build(node["children"][i], "GameObject", parent, asset);
 		}
 
 		internal static void Fill(object target, LitJson.JsonData json, GameObject owner = null)

@@ -336,8 +336,7 @@ namespace UnityEngine
 			root.activeSelfFlag = false;
 			var data = System.IO.Path.Combine(Resources.Root, "Scenes/" + name + ".json");
 			var values = System.IO.File.Exists(data) ? LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(data)) : null;
-			if (values != null && values.Keys.Contains("children"))
-				for (var i = 0; i < values["children"].Count; i++) JsonFields.Build(values["children"][i], "GameObject", root.transform, false);
+			if (values != null) JsonFields.BuildChildren(values, root.transform, false);
 			foreach (var b in behaviours)
 			{
 				var c = root.AddComponent(b);

@@ -232,19 +232,19 @@ namespace UnityEngine
 		/// <summary>The first active object at the path, among all objects of the same names.</summary>
 		public static GameObject Find(string name) { return Find(name, null); }
 
-		/// <summary>As Find; a path part equal to wildcard matches any name (the player's "*").</summary>
-		internal static GameObject Find(string name, string wildcard)
+		/// <summary>As Find; a path part equal to wildcard matches any name (the player's "*"), and inactive objects match too if asked.</summary>
+		internal static GameObject Find(string name, string wildcard, bool inactive = false)
 		{
 			var parts = name.Trim('/').Split('/');
-			return Runtime.objects.ToArray().Where(g => g.name == parts[0] && g.activeInHierarchy)
-				.Select(g => Find(g, parts, 1, wildcard)).FirstOrDefault(g => g != null);
+			return Runtime.objects.ToArray().Where(g => g.name == parts[0] && (inactive || g.activeInHierarchy))
+				.Select(g => Find(g, parts, 1, wildcard, inactive)).FirstOrDefault(g => g != null);
 		}
 
-		static GameObject Find(GameObject g, string[] parts, int i, string wildcard)
+		static GameObject Find(GameObject g, string[] parts, int i, string wildcard, bool inactive)
 		{
 			if (i == parts.Length) return g;
-			return g.transform.children.Where(c => (c.go.name == parts[i] || parts[i] == wildcard) && c.go.activeInHierarchy)
-				.Select(c => Find(c.go, parts, i + 1, wildcard)).FirstOrDefault(x => x != null);
+			return g.transform.children.Where(c => (c.go.name == parts[i] || parts[i] == wildcard) && (inactive || c.go.activeInHierarchy))
+				.Select(c => Find(c.go, parts, i + 1, wildcard, inactive)).FirstOrDefault(x => x != null);
 		}
 	}
 

@@ -60,7 +60,7 @@ namespace UnityEngine
 		{
 			var type = target.GetComponents<MonoBehaviour>().Select(c => Runtime.FindMethod(c.GetType(), method, 1))
 				.Where(m => m != null).Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault() ?? typeof(object);
-			var found = GameObject.Find(word, "*");
+			var found = GameObject.Find(word, "*") ?? GameObject.Find(word, "*", true);
 			if (typeof(Component).IsAssignableFrom(type)) return found == null ? null : found.GetComponent(type);
 			if (found != null && type.IsAssignableFrom(typeof(GameObject))) return found;
 			if (type == typeof(GameObject)) return null;
@@ -94,7 +94,7 @@ namespace UnityEngine
 						break;
 					}
 					var arg = words.Length > 3 ? Argument(target, words[2], words[3]) : null;
-					if (words.Length > 3 && arg == null) Console.WriteLine("send: no active object at " + words[3]);
+					if (words.Length > 3 && arg == null) Console.WriteLine("send: no object at " + words[3]);
 					else target.SendMessage(words[2], arg);
 					break;
 				case "pause":

@@ -49,6 +49,8 @@ namespace Game.Tests
 
 			Player.Command("send DebugLogWindow ToggleView DebugLogWindow/Window");
 			Assert.Null(GameObject.Find("DebugLogWindow/Window"));
+			Player.Command("send DebugLogWindow ToggleView DebugLogWindow/Window");
+			Assert.NotNull(GameObject.Find("DebugLogWindow/Window/Log"));
 		}
 	}
 }

@@ -57,11 +57,6 @@ public class BootScene : MonoBehaviour {
 			PlayerData.Save();
         }
 
-        // This runs whatever the load returned, so every boot starts at BGM 0.7 and SE 1.0.
-        PlayerData.BgmVolume = 0.7f;
-        PlayerData.SeVolume = 1.0f;
-        PlayerData.Save();
-
 		// TextDataをよみこみます 
 		List<ExcelDataEntity> excelDataList = new List<ExcelDataEntity>();
 

@@ -781,14 +781,14 @@ public class GameScene : ManagedScene
 
 		// This only flags a rank-up. The level actually changes in GameRoutine once the field is
 		// clear of untapped balls.
-		if (mstGameLevels.Count > mDifficultyLevel && mBackstroke == mstGameLevels[mDifficultyLevel].backstroke)
+		if (mstGameLevels.Count - 1 > mDifficultyLevel && mBackstroke == mstGameLevels[mDifficultyLevel].backstroke)
 		{
 			mIsExecRankUp = true;
 		}
 		
 		// Each combo threshold raises the combo level only once, on an exact match. A miss resets
 		// it to 0.
-		if (mstComboLevels.Count > mComboLevel && mCombo == mstComboLevels[mComboLevel].combo)
+		if (mstComboLevels.Count - 1 > mComboLevel && mCombo == mstComboLevels[mComboLevel].combo)
 		{
 			mComboLevel += 1;													
 		}

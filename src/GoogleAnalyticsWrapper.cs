@@ -55,8 +55,9 @@ public class GoogleAnalyticsWrapper : CGoogleAnalytics
 	
 	void OnDestroy()
 	{
-		// Cleared so the static methods stop forwarding once this component is destroyed.
-		sInstance = null;
+		// Cleared so the static methods stop forwarding once the live wrapper is destroyed.
+		if (sInstance == this)
+			sInstance = null;
 	}
 	
 	#region static analytic methods

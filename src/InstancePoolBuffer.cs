@@ -39,8 +39,8 @@ public abstract class InstancePoolBuffer<Type> where Type : class
     public InstancePoolBuffer(int capacity, bool isFixedCapacitySize)
     {
         this.mId = 0;
-        // The default constructor leaves mCapacity at 0, so the recycling branch of
-        // GetNextInstance never wraps mAgeaIndex for such a pool.
+        // Only a fixed pool recycles in GetNextInstance, wrapping mAgeaIndex at mCapacity; the
+        // default constructor's pool is not fixed and leaves mCapacity at 0.
         this.mAgeaIndex = 0;
         this.mCapacity = capacity;
         this.mObjectsPool = new Stack<Type>(capacity);
@@ -83,9 +83,9 @@ public abstract class InstancePoolBuffer<Type> where Type : class
         }
         else
         {
-            // When the pool is empty, fixed mode creates a new object, while the other mode
-            // recycles the oldest in-use object in slot order.
-            if (this.mIsFixedCapacitySize)
+            // When the pool is empty, fixed mode recycles the oldest in-use object in slot order,
+            // while the other mode creates a new object.
+            if (!this.mIsFixedCapacitySize)
             {
                 obj = this.CreateObject(this.mId++);
             }

@@ -73,13 +73,14 @@ public static class PlayerData
 
 	public static bool Load()
 	{
-		// result is never set to true, so Load always returns false even when data was read.
 		var result = false;
 		var savedata = SaveDataUtil.LoadDataFromPrefs<PlayerSaveData> (DATA_KEY, AES_KEY, AES_INIT_VECTOR);
 		// With no save or a failed decrypt, the statics keep their defaults and CollectionSaveData
 		// stays null until Save fills it.
 		if (savedata != null) {
+			result = true;
 			HiScore = savedata.HiScore;
+			CollectionScore = savedata.CollectionScore;
 			RacketType = savedata.RacketType;
 			GameTutorialDisplayed = savedata.GameTutorialDisplayed;
 			TwitterRewarded = savedata.TwitterRewarded;
@@ -106,6 +107,7 @@ public static class PlayerData
 		var result = false;
 		var savedata = new PlayerSaveData ();
 		savedata.HiScore = HiScore;
+		savedata.CollectionScore = CollectionScore;
 		savedata.RacketType = RacketType;
 		savedata.GameTutorialDisplayed = GameTutorialDisplayed;
 		savedata.TwitterRewarded = TwitterRewarded;

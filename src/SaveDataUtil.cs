@@ -59,9 +59,11 @@ public static class SaveDataUtil
 					using(System.IO.MemoryStream ms = new System.IO.MemoryStream( loadbinary )) {
 						using(CryptoStream cs = new CryptoStream( ms, decryptor, CryptoStreamMode.Read )) {
 							// Ciphertext is at least as long as plaintext, so this buffer holds
-							// the whole result. A single Read may still return fewer bytes.
+							// the whole result. A single Read may return fewer bytes, so it reads
+							// until the end.
 							byte[] b = new byte[loadbinary.Length];
-							cs.Read( b, 0, b.Length );
+							int n = 0, r;
+							while( (r = cs.Read( b, n, b.Length - n )) > 0 ) n += r;
 							// Unpack errors are swallowed, so a corrupt save gives null instead of
 							// an exception.
 							try {

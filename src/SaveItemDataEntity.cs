@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public class SaveItemDataEntity
 {
-    public List<SaveItemData> itemDataList;
+    public List<SaveItemData> itemDataList = new List<SaveItemData>();
 
     public bool TryGetValue(int keyid,out SaveItemData pnfile)
     {

@@ -189,7 +189,7 @@ public class Sleeper : MovingObject
 				});
 		}
 		//　うたた寝状態 になるとき
-		else if (game.RollingBorder <= mSleep && isSleepParamUp == true) {
+		else if ((mCharacterStatus != (int)CharaState.HALF_ASLEEP || mSleep < game.HarfAsleepBorder) && game.RollingBorder <= mSleep && isSleepParamUp == true) {
 
 			//　wait2 でもローリングでもないとき
 			if (mCharacterStatus != (int)CharaState.WAIT_2 &&

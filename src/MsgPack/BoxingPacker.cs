@@ -118,6 +118,8 @@ namespace MsgPack
 					}
 				}
 			}
+			else
+				throw new NotSupportedException();
 		}
 		
 		public object Unpack(Stream strm)

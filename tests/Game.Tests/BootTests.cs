@@ -28,10 +28,16 @@ namespace Game.Tests
 			ExcelMaster.MstCollectionClearEntity clear;
 			Assert.True(ExcelMasterData.TryGetMstCollectionClearEntity(ExcelMasterData.GetMstCollectionInfoEntity(10), out clear));
 
+			// The player's volume, saved, is kept by the next boot.
+			Assert.Equal(0.7f, PlayerData.BgmVolume);
+			PlayerData.BgmVolume = 0.3f;
+			PlayerData.Save();
 			PlayerData.HiScore = 0;
+			PlayerData.BgmVolume = 0;
 			PlayerData.CollectionSaveData = null;
 			Player.Start("BootScene");
 			Assert.Equal(1234, PlayerData.HiScore);
+			Assert.Equal(0.3f, PlayerData.BgmVolume);
 			Assert.Equal(10, PlayerData.CollectionSaveData.Count);
 		}
 

@@ -128,6 +128,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLastLevelAndComboRowsAreKeptOnceReached()
+		{
+			ExcelMasterData.MstGameLevelDataList.RemoveRange(1, ExcelMasterData.MstGameLevelDataList.Count - 1);
+			ExcelMasterData.MstComboLevelDataList.RemoveRange(1, ExcelMasterData.MstComboLevelDataList.Count - 1);
+			// A single row of each: its backstroke (10) and combo (10) are reached, and the game goes on at that row.
+			long score = 0;
+			for (var i = 0; i < 11; i++) score += (long)((Play.Throw("I").Score + (i < 9 ? 0 : ExcelMasterData.MstSettingData.addScoreByDifficulty)) * 1.5f);
+			Assert.Equal(0, Play.Game.DifficultyLevel);
+			Assert.Equal(score.ToString(), Play.Game.ScoreText.Text);
+		}
+
+		[Fact]
+		public void PerfectsFasterThanTheirEffectsEndReuseTheOldestEffect()
+		{
+			// 11 Perfects within a second: the 10 effects are all still playing at the 11th.
+			var thrower = Play.ActiveChild(GameObject.Find("GameScene/OpponentRoot/Opponent(Clone)"));
+			var col = GameObject.Find("GameScene/Colliders0/Col_I_0").GetComponent<Collider2D>();
+			for (var i = 0; i < 11; i++)
+			{
+				thrower.SendMessage("OnAnimationEvent", "CreateBall");
+				Player.Step();
+				var body = Play.ActiveChild(Play.Game.ActiveBallList.Last().gameObject).transform.Find("BallTransform");
+				body.Find("HanteiCollider").SendMessage("OnTriggerEnter2D", col);
+				body.Find("TouchCollider").SendMessage("OnPress", true);
+			}
+			Assert.Equal("1", Play.Digit("ComboText", 1));
+			Assert.Equal("1", Play.Digit("ComboText", 0));
+		}
+
+		[Fact]
 		public void NoLifeLeftEndsTheGameSavesTheResultsAndChangesToTheResultScene()
 		{
 			var scored = Play.Throw("I");
@@ -149,9 +179,11 @@ namespace Game.Tests
 
 			PlayerData.HiScore = 0;
 			PlayerData.PlayCount = 0;
-			PlayerData.Load();
+			PlayerData.CollectionScore = 0;
+			Assert.True(PlayerData.Load());
 			Assert.Equal(score, PlayerData.HiScore);
 			Assert.Equal(1, PlayerData.PlayCount);
+			Assert.Equal(score, PlayerData.CollectionScore);
 		}
 
 		[Fact]
@@ -215,6 +247,23 @@ namespace Game.Tests
 			Assert.Equal(GameScene.GameStatus.AFTER_GAME, Play.Game.GameState);
 			Player.Wait(6f);
 			Assert.NotNull(GameObject.Find("ResultScene"));
+		}
+	}
+
+	public class SleeperTests
+	{
+		[Fact]
+		public void ReturnWhileHalfAsleepAddsItsPenaltyAndKeepsTheState()
+		{
+			Play.Title();
+			ExcelMasterData.MstSettingData.harfAsleepBorder = 60;
+			Play.Start();
+			const int halfAsleep = (int)Sleeper.CharaState.HALF_ASLEEP;
+			while (Play.Game.Sleeper.CharacterStatus != halfAsleep) Play.Throw("I");
+			var sleep = Play.Game.Sleeper.Sleep;
+			Play.Throw("I");
+			Assert.InRange(Play.Game.Sleeper.Sleep, sleep + 10f, 99f);
+			Assert.Equal(halfAsleep, Play.Game.Sleeper.CharacterStatus);
 		}
 	}
 

@@ -55,6 +55,10 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("TitleScene"));
 			Assert.Null(GameObject.Find("ResultScene"));
 			Assert.DoesNotContain(Harness.Logged, line => line.Contains("is pending"));
+			// The hi-score menu's delayed BGM went with it: the reward menu's and the title's only.
+			Player.Wait(3f);
+			var hiScore = Harness.Logged.IndexOf("Sound.Play(jingle_hiscore)");
+			Assert.Equal(2, Harness.Logged.GetRange(hiScore, Harness.Logged.Count - hiScore).FindAll(line => line == "Sound.Play(bgm_menu)").Count);
 		}
 
 		[Fact]

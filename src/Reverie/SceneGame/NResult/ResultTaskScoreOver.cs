@@ -88,6 +88,8 @@ namespace Reverie.SceneGame.NResult
 			}
 		}
 
+		IDisposable fBgmTimer = Disposable.Empty;
+
 		long fscore;
 		public long Score
 		{
@@ -128,7 +130,7 @@ namespace Reverie.SceneGame.NResult
 			SetPhase(PHASE_FADE_IN);
 
 			//3秒後に音楽再生
-			Observable.Timer(TimeSpan.FromSeconds(3))
+			fBgmTimer = Observable.Timer(TimeSpan.FromSeconds(3))
 				.Subscribe(_ => 
 					{
 							SoundManager.Play("bgm_menu", false, 2 );
@@ -140,6 +142,7 @@ namespace Reverie.SceneGame.NResult
 			// Unlike the load in OnAwake, this unload passes the path string rather than the image
 			// names.
 			base.OnDestroy();
+			fBgmTimer.Dispose();
 			/*--	メニューの解放	--*/
 			pdb.UnloadMenu(
 				Define.getImagePathsAssets(),

@@ -60,9 +60,9 @@ namespace AlviZa
 			float radius	= size.y / 2;
 			float r 	= Mathf.Sqrt( radius*radius );
 
-			// Sin and Cos are not swapped with a sign, so this is not perpendicular to GetVX
-			// unless angle is 0.
-			float ax	= Mathf.Sin( angle * Mathf.PI / 180 ) * r;
+			// The half-height vector is GetVX's direction turned a quarter turn, so it is
+			// perpendicular to GetVX.
+			float ax	= -Mathf.Sin( angle * Mathf.PI / 180 ) * r;
 			float ay	= Mathf.Cos( angle * Mathf.PI / 180 ) * r;
 			return new Vector( ax, ay, 0 );
 		}

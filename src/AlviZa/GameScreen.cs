@@ -338,14 +338,15 @@ namespace AlviZa
     /// </summary>
     public void GetAdjustCameraSetting(Camera camera, ResolutionMode resolution)
     {
-      Rect originalrect = camera.rect;
-      GetAdjustCameraSetting(originalrect.width, originalrect.height, camera.orthographicSize, resolution);
+      f_resolution = resolution;
+      Vector2 pixel = ResolutionToPixel();
+      GetAdjustCameraSetting(pixel.x, pixel.y, camera.orthographicSize, resolution);
     }
 
 
     /// <summary>
     /// Screen.width and Screen.height are read directly so the result does not depend on the camera
-    /// rect. The origin size comes from the passed rect instead of the mode.
+    /// rect. The origin size comes from the passed width and height instead of the mode.
     /// </summary>
     public void GetAdjustCameraSetting(float originalwidth, float originalheight, float orthographicssize, ResolutionMode resolution)
     {
@@ -363,7 +364,7 @@ namespace AlviZa
       // サイズ決定
       Vector2 pixel = ResolutionToPixel();
       float cw = pixel.x;
-      float ch = pixel.y;
+      float ch = cw * System.Math.Min(sh / sw, 1.785f);
       f_originWidth = originalwidth;
       f_originHeight = originalheight;
 

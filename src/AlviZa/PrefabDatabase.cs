@@ -96,7 +96,7 @@ namespace AlviZa
 				string[] pathData = info.name.Split ('/');
 				string name = pathData[pathData.Length-1];
 				
-				if(!ExistsPrefab(info.name, info.type))
+				if(!ExistsPrefab(name, info.type, info.resourceid))
 				{
 					PrefabInfo prefabInfo = new PrefabInfo();
 					prefabInfo.type = info.type;
@@ -121,7 +121,7 @@ namespace AlviZa
 				{
 					// A request that is already registered only raises the reference count; each
 					// load must be matched by one unload before the entry is dropped.
-					PrefabInfo prefabInfo = GetPrefabInfo(name, info.type);
+					PrefabInfo prefabInfo = GetPrefabInfo(name, info.type, info.resourceid);
 					prefabInfo.count ++;
 				}
 				
@@ -164,7 +164,7 @@ namespace AlviZa
 			path = path.Replace ("@@@@@", SystemWork.gameScreen.ResolutionToString ());
 			string[] pathData = prefabName.Split ('/');
 			string name = pathData[pathData.Length-1];
-			if(!ExistsPrefab(prefabName, prefabType, resourceid))
+			if(!ExistsPrefab(name, prefabType, resourceid))
 			{
 				PrefabInfo prefabInfo = new PrefabInfo();
 				prefabInfo.type = prefabType;
@@ -196,7 +196,7 @@ namespace AlviZa
 			path = path.Replace ("@@@@@", SystemWork.gameScreen.ResolutionToString ());
 			string[] pathData = prefabName.Split ('/');
 			string name = pathData[pathData.Length-1];
-			if(!ExistsPrefab(prefabName, prefabType, resourceid))
+			if(!ExistsPrefab(name, prefabType, resourceid))
 			{
 				PrefabInfo prefabInfo = new PrefabInfo();
 				prefabInfo.type = prefabType;
@@ -227,7 +227,7 @@ namespace AlviZa
 			path = path.Replace ("@@@@@", SystemWork.gameScreen.ResolutionToString ());
 			string[] pathData = prefabName.Split ('/');
 			string name = pathData[pathData.Length-1];
-			if(!ExistsPrefab(prefabName, prefabType, resourceid))
+			if(!ExistsPrefab(name, prefabType, resourceid))
 			{
 				Debug.LogWarning("exist not prefab name:" + name);
 			}
@@ -287,7 +287,7 @@ namespace AlviZa
 		{
 			string[] pathData = prefabName.Split ('/');
 			string name = pathData[pathData.Length-1];
-			if(!ExistsPrefab(prefabName, prefabType, resourceid))
+			if(!ExistsPrefab(name, prefabType, resourceid))
 			{
 				PrefabInfo prefabInfo = new PrefabInfo();
 				prefabInfo.type = prefabType;
@@ -883,7 +883,7 @@ namespace AlviZa
 					// null result makes LoadTextInTextAsset throw when it reads .text.
 					_textAsset = loader.Get( path + textName ) as TextAsset;
 					dlog ("path + textName = " + path + textName);
-					LoadTextInTextAsset( _textAsset, textName, path );
+					LoadTextInTextAsset( _textAsset, textName, path, resourceid );
 				}
 			}
 			yield break;

@@ -33,7 +33,7 @@ namespace AlviZa
 
 			// The link is appended to the caption text and also passed separately as the link
 			// parameter.
-			url += ("&caption=" + WWW.EscapeURL ((i_caption) + "" + (link_url)));
+			url += ("&caption=" + WWW.EscapeURL ((i_caption) + " " + (link_url)));
 			url += ("&link=" + WWW.EscapeURL (link_url));
 			url += ("&redirect_uri=" + WWW.EscapeURL (redirect_url));
 			url += ("&name=" + WWW.EscapeURL (i_name));
@@ -117,7 +117,7 @@ namespace AlviZa
 				texture.Apply ();
 
 				string message_ = fmessage
-				                                  					+ "" + fgame_site_url
+				                                  					+ " " + fgame_site_url
 				                                  					+ " #" + ftag;
 
 				// If the post with the image returns false, the intent page is opened with the

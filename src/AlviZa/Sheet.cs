@@ -82,8 +82,8 @@ namespace AlviZa
                 // startIndex 10 and cellMax 5, row 2, cell 3 gives 10 + 5 + 2 = 17.
                 int index = excelData.startIndexes[sheetNo] + (row - 1) * excelData.cellMaxes[sheetNo] + cell - 1;
 
-				if(excelData.cellDatas [index] != null && cell <= excelData.cellMaxes[sheetNo] 
-				   && row <= excelData.rowMaxes[sheetNo])
+				if(cell <= excelData.cellMaxes[sheetNo] && row <= excelData.rowMaxes[sheetNo]
+				   && excelData.cellDatas [index] != null)
 				{
 					
 					return excelData.cellDatas [index];
@@ -91,7 +91,7 @@ namespace AlviZa
 				else
 				{
 
-					if(excelData.cellDatas [index] == null)
+					if(cell <= excelData.cellMaxes[sheetNo] && row <= excelData.rowMaxes[sheetNo])
 					{
 						Debug.Log("Error cell is missing ... CellData = null");
 					}

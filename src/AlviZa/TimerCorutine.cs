@@ -30,6 +30,7 @@ namespace AlviZa
 		// Use this for initialization
 		protected void Start()
 		{
+            StopTimerCoroutine();
             flag = true;
             coroutine = StartTimerFlag();
             StartCoroutine(coroutine);
@@ -78,7 +79,10 @@ namespace AlviZa
         public void StopTimerCoroutine()
         {
             // If the timer has not started yet, coroutine is still null here.
-            StopCoroutine(coroutine);
+            if (coroutine != null)
+            {
+                StopCoroutine(coroutine);
+            }
         }
 
         public bool getFlag()

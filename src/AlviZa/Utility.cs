@@ -300,6 +300,7 @@ namespace AlviZa
         /// ・矩形BのX軸
         /// ・矩形AのX軸
         /// ・矩形AのY軸
+        /// ・矩形BのY軸
         /// @param boxA 矩形A.
         /// @param boxB 矩形B.
         /// @retval bool.
@@ -323,7 +324,11 @@ namespace AlviZa
             {
                 return false;
             }
-            // Only three axes are tested, and boxB's Y axis is not among them.
+            //---------- boxBのY軸
+            if (!this.CheckObbLine (boxA, boxB, boxB.GetVY ()))
+            {
+                return false;
+            }
             return true;
         }
 
@@ -358,17 +363,17 @@ namespace AlviZa
             // turned into degrees and back into radians below.
             angle = angle * 180 / Mathf.PI;
             //========== X位置
-            float ax = Mathf.Abs( Mathf.Sin( angle * Mathf.PI / 180 ) * d );
+            float ax = Mathf.Sin( angle * Mathf.PI / 180 ) * d;
             //========== Y位置
-            float ay = Mathf.Abs( Mathf.Cos( angle * Mathf.PI / 180 ) * d );
+            float ay = Mathf.Cos( angle * Mathf.PI / 180 ) * d;
             //========== A位置
             Vector ap = new Vector (ax, ay, 0);
             //========== 計算
-            float L = Vector.DotProduct(ap, v);
+            float L = Mathf.Abs( Vector.DotProduct(ap, v) );
             //========== X軸の半分の長さ＋Y軸の半分の長さ
-            float LA = Vector.DotProduct (boxA.GetVX (), v) + Vector.DotProduct (boxA.GetVY (), v);
+            float LA = Mathf.Abs (Vector.DotProduct (boxA.GetVX (), v)) + Mathf.Abs (Vector.DotProduct (boxA.GetVY (), v));
             //========== X軸の半分の長さ＋Y軸の半分の長さ
-            float LB = Vector.DotProduct (boxB.GetVX (), v) + Vector.DotProduct (boxB.GetVY (), v);
+            float LB = Mathf.Abs (Vector.DotProduct (boxB.GetVX (), v)) + Mathf.Abs (Vector.DotProduct (boxB.GetVY (), v));
             // Strict less-than, so boxes whose projections just touch on this axis count as
             // separated.
             if (L < LA + LB)
@@ -664,13 +669,14 @@ namespace AlviZa
         /// </summary>
         public static int GetByteToInt( byte[] data, int index, int max )
         {
-            // The bytes are copied in order and no reordering is done; BitConverter reads them in
-            // host byte order and needs max of at least 4.
+            // The big-endian bytes are reversed on a little-endian host before BitConverter reads
+            // them in host byte order; it needs max of at least 4.
             byte[] num = new byte[max];
             for( int i = 0; i < num.Length; i++ )
             {
                 num[i] = data[index+i];
             }
+            if( BitConverter.IsLittleEndian ) Array.Reverse( num );
             return BitConverter.ToInt32( num, 0 );
         }
         
@@ -769,9 +775,8 @@ namespace AlviZa
         /// </summary>
         /// <param name="format"></param>
         /// <returns></returns>
-        public static string NowTimeToString( string format = "yyyy/MM/dd hh:mm:ss" )
+        public static string NowTimeToString( string format = "yyyy/MM/dd HH:mm:ss" )
         {
-            // "hh" is the 12-hour clock and there is no AM/PM in the default format.
             return DateTime.Now.ToString( format );
         }
 
@@ -1151,8 +1156,9 @@ namespace AlviZa
                 if( i >= count )
                 {
                     string nextString = str.Substring( i, 1 );
-                    // A limit of 0 means no limit, and the whole string is kept.
-                    if( GetByteCount( tempString + resultString + nextString ) <= calcLen || calcLen == 0 )
+                    // A limit of 0 with nothing reserved for the suffix means no limit, and the whole
+                    // string is kept.
+                    if( GetByteCount( tempString + resultString + nextString ) <= calcLen || ( calcLen == 0 && subCount == 0 ) )
                     {
                         resultString += nextString;
                     }

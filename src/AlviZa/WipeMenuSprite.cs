@@ -384,9 +384,10 @@ namespace AlviZa {
 				break;
 			}
 
-			// SetPhase resets the phase time only when the phase changes, so a Play during a
-			// running wipe may keep the old frame count.
+			// SetPhase resets the phase time only when the phase changes, so it is reset here too
+			// for a Play during a running wipe.
 			SetPhase(PHASE_PLAY);
+			SetPhaseTime(0);
 		}
 
 		public void Stop() {

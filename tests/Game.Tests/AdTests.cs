@@ -130,6 +130,8 @@ namespace Game.Tests
 			Player.Wait(0.2f);
 			Assert.True(BootAdfurikunTask.GetInstance().isExitPhase());
 			Assert.Equal(7, PlayerData.InterAdForAppLaunchTimes);
+			// The master fetch is told of the offline error and ends.
+			Assert.Null(GameObject.Find("Adfurikun/LoadAdfurikunWWWTask"));
 		}
 
 		[Fact]

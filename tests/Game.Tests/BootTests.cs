@@ -27,6 +27,10 @@ namespace Game.Tests
 			Assert.Equal("レベルアップ！", ExcelMasterData.MstTextDataList[0].level_up_text[0]);
 			ExcelMaster.MstCollectionClearEntity clear;
 			Assert.True(ExcelMasterData.TryGetMstCollectionClearEntity(ExcelMasterData.GetMstCollectionInfoEntity(10), out clear));
+			// A row past the last sheet's end reads as no cell.
+			var sheet = new AlviZa.Sheet();
+			sheet.SetLoadAsset((ExcelDataEntity)Resources.Load("ExcelPrefabs/GameParams"));
+			Assert.Null(sheet.GetString(3, sheet.GetRowMax("ComboLevel") + 1, "ComboLevel"));
 
 			// The player's volume, saved, is kept by the next boot.
 			Assert.Equal(0.7f, PlayerData.BgmVolume);

@@ -23,6 +23,9 @@ namespace AlviZa.LibWWW
 		{
 			SessionStart (url);
 			SessionRequest ();
+			if (errorCode == ERROR_OFFLINE && finishFunc != null) {
+				finishFunc (this);
+			}
 		}
 
 		override protected void FinishedDelegate (WWW www)

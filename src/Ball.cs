@@ -336,8 +336,8 @@ public class Ball : MovingObject {
 
 			// ボールが動くオブジェクトのアニメータとアニメーションイベント
 			var relative = mRelativeObject;
-			var dispatcher0 = relative.GetComponent<AnimationEventDispatcher>();
-			dispatcher0.SetCallback(OnAnimationEvent);
+			var relativeDispatcher = relative.GetComponent<AnimationEventDispatcher>();
+			relativeDispatcher.SetCallback(OnAnimationEvent);
 			mRelativeAnimatorList.Add(relative.GetComponent<Animator>());
 
 			// 賽全体のアニメーションイベント

@@ -254,12 +254,12 @@ public class ExcelMasterData {
 		
 	/// <summary>
 	/// Looks up the clear condition by the info entry's releaseid, not its id. Throws if
-	/// masterclearEntity is null.
+	/// masterInfoEntity is null.
 	/// </summary>
-	public static bool TryGetMstCollectionClearEntity(ExcelMaster.MstCollectionInfoEntity masterclearEntity, out ExcelMaster.MstCollectionClearEntity outentity)
+	public static bool TryGetMstCollectionClearEntity(ExcelMaster.MstCollectionInfoEntity masterInfoEntity, out ExcelMaster.MstCollectionClearEntity outentity)
 	{
 
-		outentity = MstCollectionClearEntityList.Find( x => x.id == masterclearEntity.releaseid );
+		outentity = MstCollectionClearEntityList.Find( x => x.id == masterInfoEntity.releaseid );
 
 		if(outentity != null)
 		{

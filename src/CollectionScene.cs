@@ -116,10 +116,10 @@ public class CollectionScene : ManagedScene {
         else
         {
             // 表示中はクリック無効の為、エラー回避の為全コライダーをＯＦＦにしておく
-            Collider[] array = this.GetComponentsInChildren<Collider>();
+            Collider[] colliders = this.GetComponentsInChildren<Collider>();
             // Colliders stay disabled until the scene changes, so no further taps reach this
             // screen.
-            foreach (Collider item in array)
+            foreach (Collider item in colliders)
             {
                 item.enabled = false;
             }

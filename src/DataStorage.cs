@@ -39,10 +39,10 @@ public static class DataStorage
         /// </summary>
         public void Clear()
         {
-            var dirs = Directory.GetFiles(this.basePath);
-            foreach (var d in dirs)
+            var files = Directory.GetFiles(this.basePath);
+            foreach (var file in files)
             {
-                File.Delete(d);
+                File.Delete(file);
             }
         }
 

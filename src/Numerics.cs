@@ -41,8 +41,8 @@ public class Numerics : MonoBehaviour
                     if (visible) {
                         // Column 0 is the rightmost digit; for "125", columns 0, 1 and 2 get 5, 2
                         // and 1.
-                        var num = (i >= length) ? "0" : mValue.Substring(length - 1 - i, 1);
-                        columns[i].spriteName = string.Format("{0}{1}{2}", Prefix, num, Suffix);
+                        var digit = (i >= length) ? "0" : mValue.Substring(length - 1 - i, 1);
+                        columns[i].spriteName = string.Format("{0}{1}{2}", Prefix, digit, Suffix);
                     }
                 }
             }

@@ -4,10 +4,10 @@ public class SaveItemDataEntity
 {
     public List<SaveItemData> itemDataList = new List<SaveItemData>();
 
-    public bool TryGetValue(int keyid,out SaveItemData pnfile)
+    public bool TryGetValue(int keyid,out SaveItemData itemData)
     {
-        pnfile = itemDataList.Find(x => x.id == keyid); ;
-        if (pnfile != null)
+        itemData = itemDataList.Find(x => x.id == keyid); ;
+        if (itemData != null)
         {
             return true;
         }
@@ -15,7 +15,7 @@ public class SaveItemDataEntity
     }
    
 
-    public void DeleteSavePngFile(SaveItemData saveentity)
+    public void DeleteItem(SaveItemData saveentity)
     {
         itemDataList.RemoveAll(x => (x.id == saveentity.id));
         itemDataList.Remove(saveentity);

@@ -194,8 +194,8 @@ public class SoundManager : MonoBehaviour
 
 		if (!loop)
 		{
-			var SeSource = source.gameObject.AddComponent<SeSource>();
-			SeSource.source = source;
+			var seSource = source.gameObject.AddComponent<SeSource>();
+			seSource.source = source;
 
 			if (type == SoundResource.ResourceType.SE ||
 				type == SoundResource.ResourceType.VOICE)
@@ -208,7 +208,7 @@ public class SoundManager : MonoBehaviour
 
 				if (withoutOverlap)
 				{
-					mNotOverlapSEList.Add(SeSource);
+					mNotOverlapSEList.Add(seSource);
 					// Keeps the newest overlapCount non-overlapping sounds and stops the older
 					// ones; with overlapCount 2 a third sound stops the first.
 					var seList = mNotOverlapSEList.AsEnumerable().Reverse().Skip(overlapCount);

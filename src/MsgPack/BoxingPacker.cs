@@ -23,8 +23,8 @@ namespace MsgPack
 		
 		public void Pack(Stream strm, object o)
 		{
-			var message = new MsgPackWriter(strm);
-			Pack(message, o);
+			var writer = new MsgPackWriter(strm);
+			Pack(writer, o);
 		}
 		
 		public byte[] Pack(object o)
@@ -124,8 +124,8 @@ namespace MsgPack
 		
 		public object Unpack(Stream strm)
 		{
-			var message = new MsgPackReader(strm);
-			return Unpack(message);
+			var reader = new MsgPackReader(strm);
+			return Unpack(reader);
 		}
 		
 		public object Unpack(byte[] buf, int offset, int size)

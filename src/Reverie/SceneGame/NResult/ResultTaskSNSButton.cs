@@ -289,8 +289,8 @@ namespace Reverie.SceneGame.NResult
 			int result_randam = UnityEngine.Random.Range(0,RackettypeMax);
 			List<ExcelMaster.ItemMstData> list = ExcelMasterData.MstItemDataList;
 			List<ExcelMaster.ItemMstData> result_list_data = list.FindAll(
-				delegate(ExcelMaster.ItemMstData id){
-					return id.getrewardtype == MASTER_ID_SNS
+				delegate(ExcelMaster.ItemMstData item){
+					return item.getrewardtype == MASTER_ID_SNS
 					;}
 				);
 			if (result_list_data.Count > 0){
@@ -301,10 +301,10 @@ namespace Reverie.SceneGame.NResult
 					weight+=result_list_data[i].pawnrate;
 				}
 				int random = UnityEngine.Random.Range(0,weight);
-				float weight_nsm = 0f;
+				float weight_sum = 0f;
 				for(int i=0;i<result_list_data.Count;i++){
-					weight_nsm += result_list_data[i].pawnrate;
-					if(random < weight_nsm){
+					weight_sum += result_list_data[i].pawnrate;
+					if(random < weight_sum){
 						result_data = result_list_data[i];
 						break;
 					}

@@ -44,12 +44,12 @@ namespace Reverie.SceneGame.NResult
 
 			public static string[] getImageNameAssets() 
 			{
-				int num = MenuImages.Length;
-				string[] array = new string[num];
-				for (int i = 0; i < num; i++) {
-					array [i] = MenuImages [i];
+				int size = MenuImages.Length;
+				string[] resultMenuImages = new string[size];
+				for (int i = 0; i < size; i++) {
+					resultMenuImages [i] = MenuImages [i];
 				}
-				return array;
+				return resultMenuImages;
 			}
 
 			public enum MenuID

@@ -87,12 +87,8 @@ public class BootScene : MonoBehaviour {
 			// This iterates in Texts order, so excelDataList[i] pairs with Texts[i] in
 			// ExcelMasterData.Load.
 			foreach(var textName in Texts) {
-				ExcelDataEntity _textAsset = null;
-
-				_textAsset = (ExcelDataEntity)loader.Get (path + textName);
-
 				// TextAssetを読み込みます
-				excelDataList.Add (_textAsset);
+				excelDataList.Add ((ExcelDataEntity)loader.Get (path + textName));
 			}
 		}
 		ExcelMasterData.Load(Texts, excelDataList);

@@ -135,9 +135,7 @@ class CommonUI : MonoBehaviour
 	
 	public static IDisposable ShowLoadingIndicator(bool isLong = false)
 	{
-        IDisposable token = Disposable.Empty;
-
-		return token;
+		return Disposable.Empty;
 	}
 
 	public static void SetAssetLoaderToLoading(AssetLoader loader)

@@ -499,8 +499,7 @@ public class GameScene : ManagedScene
 	public static bool GetPercentRand (int num) {
 		// The roll is out of 80, not 100. A num of 80 or more is always true, and 0 or less is
 		// always false.
-		bool output = UnityEngine.Random.Range (0, 80) < num;
-		return output;
+		return UnityEngine.Random.Range (0, 80) < num;
 	}
 
 	public void Stop () {
@@ -618,8 +617,7 @@ public class GameScene : ManagedScene
 				opponent.Tick ();
 				mSleeper.Tick ();
 				HideButton.Tick ();
-				List<Ball> displayedBalls = mActiveBallList;
-				displayedBalls.ForEach(b => b.Tick());
+				mActiveBallList.ForEach(b => b.Tick());
 				// 削除
 				for(var n = 0; n < mActiveBallList.Count; n++) {
 					var bs = mActiveBallList[n];

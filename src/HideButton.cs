@@ -58,8 +58,8 @@ public class HideButton : MonoBehaviour
 	{
 		Instance = this;
         // Master values are in milliseconds; for example 3000 becomes 3.0 seconds.
-        mMaxHideLength = ExcelMasterData.MstSettingData.maxHideTime * 1.0f / 1000.0f;
-        mRehideTime = ExcelMasterData.MstSettingData.rehideTime * 1.0f / 1000.0f;
+        mMaxHideLength = ExcelMasterData.MstSettingData.maxHideTime / 1000.0f;
+        mRehideTime = ExcelMasterData.MstSettingData.rehideTime / 1000.0f;
 
         GameObject obj = transform.FindChild("HideOn").gameObject;
 		NGUIEventBridge bridge = obj.GetComponent<NGUIEventBridge>();
@@ -159,7 +159,7 @@ public class HideButton : MonoBehaviour
 				//安全のエフェクト
 				game.SafeEffect.SetActive (true);
 				//アニメーションのスタートとゴールを逆にする
-				TweenColor tweenC = TweenColor.Begin (game.SafeEffect, 1.0f, new Color (1, 1, 1, 0));
+				TweenColor.Begin (game.SafeEffect, 1.0f, new Color (1, 1, 1, 0));
 				game.SafeEffect.transform.GetComponent<TweenColor> ().enabled = true;
 				game.SafeEffect.transform.GetComponent<TweenScale> ().enabled = true;
 				game.SafeEffect.transform.GetComponent<TweenColor> ().PlayForward (); // サイズも変更

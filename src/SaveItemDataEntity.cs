@@ -6,7 +6,7 @@ public class SaveItemDataEntity
 
     public bool TryGetValue(int keyid,out SaveItemData itemData)
     {
-        itemData = itemDataList.Find(x => x.id == keyid); ;
+        itemData = itemDataList.Find(x => x.id == keyid);
         if (itemData != null)
         {
             return true;
@@ -24,8 +24,7 @@ public class SaveItemDataEntity
     public void AddItem(int keyid, string name, int number)
     {
         SaveItemData savedata = null;
-        bool isExist = TryGetValue(keyid, out savedata);
-        if (isExist == true)
+        if (TryGetValue(keyid, out savedata))
         {
             return;
         }

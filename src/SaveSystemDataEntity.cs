@@ -27,9 +27,7 @@ public class SaveSystemDataEntity
     }
     public bool isExistRacketId(int id)
     {
-        bool returnval = false;
-        returnval=racketSaveDataList.Exists(c => (c.id == id));
-        return returnval;
+        return racketSaveDataList.Exists(c => (c.id == id));
 
     }
     public void AddRacketId(int id)

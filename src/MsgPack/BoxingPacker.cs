@@ -111,7 +111,7 @@ namespace MsgPack
 				else
 				{
 					// arbitrary type
-					writer.WriteArrayHeader((int)arr.Length);
+					writer.WriteArrayHeader(arr.Length);
 					for (int i = 0; i < arr.Length; i++)
 					{
 						Pack(writer, arr.GetValue(i));

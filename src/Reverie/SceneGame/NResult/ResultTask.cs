@@ -40,8 +40,7 @@ namespace Reverie.SceneGame.NResult
 			public static string getImagePathsAssets()
 			{
 				// The prefix is kept as written and only the first path entry is appended.
-				string str = "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
-				return str;
+				return "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
 			}
 
 			/// <summary>

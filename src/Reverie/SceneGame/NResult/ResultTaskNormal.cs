@@ -37,8 +37,7 @@ namespace Reverie.SceneGame.NResult
 			/// </summary>
 			public static string getImagePathsAsset()
 			{
-				string str = "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
-				return str;
+				return "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
 			}
 
 			public static string[] getImageNameAssets() 

@@ -244,8 +244,7 @@ namespace Reverie.SceneGame.NResult
 		}
 		private void _select_dialograndom(){
 			//ダイアログ出すフェイズに遷移
-			int random = getRandomRacketType ();
-			racketGetType_temp = random;
+			racketGetType_temp = getRandomRacketType ();
 			SetPhase( PHASE_DIALOGOPEN );
 		}
 		/// <summary>

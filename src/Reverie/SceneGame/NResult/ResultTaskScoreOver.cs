@@ -38,8 +38,7 @@ namespace Reverie.SceneGame.NResult
 			}
 			public static string getImagePathsAssets()
 			{
-				string str = "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
-				return str;
+				return "MenuPrefabs/@@@@@/" + MenuImagePaths [0];
 			}
 
 			public static string[] getImageNameAssets() 

@@ -434,7 +434,7 @@ public class Ball : MovingObject {
 
 					// Shrinks from full size toward the far scale, with a duration set by the
 					// current speed.
-					SetTweenScale(1f, FAR_SCALE);
+					SetTweenScale(NEAR_SCALE, FAR_SCALE);
 					var animator = mRelativeAnimatorList[mBallType];
 					
 					// アニメーション開始

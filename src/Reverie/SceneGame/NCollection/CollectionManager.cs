@@ -71,7 +71,7 @@ namespace Reverie.SceneGame.NCollection
 			get{
 				// This stays true only after the task has left PHASE_INIT and run more than one
 				// frame in its current phase.
-				if (phase != 0 && phaseTime > 1) {
+				if (phase != PHASE_INIT && phaseTime > 1) {
 					return true;
 				}
 				return false;

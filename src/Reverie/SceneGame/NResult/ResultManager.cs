@@ -120,7 +120,7 @@ namespace Reverie.SceneGame.NResult
 		public bool isLoadEnd{
 			get{
 				// Both the wait and init phases count as still loading.
-				if (phase != 0 && phase != 1 && phaseTime > 1) {
+				if (phase != PHASE_AWAKE_WAIT && phase != PHASE_INIT && phaseTime > 1) {
 					return true;
 				}
 				return false;
@@ -132,7 +132,7 @@ namespace Reverie.SceneGame.NResult
 			finstance = this;
 
 			// スプライトメニューをロードする
-			pdb.LoadMenuSyncOnly("menu_plane_sprite","MenuPrefabs/@@@@@/common/", 1);
+			pdb.LoadMenuSyncOnly("menu_plane_sprite","MenuPrefabs/@@@@@/common/", (int)AssetBundleManager.AssetBundleType.Resource1);
 
 
 			// タスクを作る
@@ -144,7 +144,7 @@ namespace Reverie.SceneGame.NResult
 		}
 		public override void OnDestroy() {
 			base.OnDestroy();
-			pdb.UnloadMenu("menu_plane_sprite",1);
+			pdb.UnloadMenu("menu_plane_sprite",(int)AssetBundleManager.AssetBundleType.Resource1);
 
 			AlviZa.MovieRewardCallTask.GetInstance().adfmgr.reloadMovieRewardCheckOk(); 
 
@@ -328,10 +328,10 @@ namespace Reverie.SceneGame.NResult
 				int exitcode = fResultTaskNormal.GetExitCode();
 				f_GetedRacketType = fResultTaskNormal.GetedRacketType;
 				// Only exit code 1 passes through. Any other code from the result task becomes 0.
-				if(exitcode == 1){
-					SetExitCode(1);
+				if(exitcode == (int)ResultTaskBase.ExitCode.Game){
+					SetExitCode((int)ExitCode.Game);
 				}else{
-					SetExitCode(0);
+					SetExitCode((int)ExitCode.Title);
 				}
 				SetPhase(PHASE_EXIT);
 			}
@@ -351,10 +351,10 @@ namespace Reverie.SceneGame.NResult
 				// The reward ad is reloaded only after the reward result, since that path may have
 				// used it.
 				AlviZa.MovieRewardCallTask.GetInstance().adfmgr.reloadMovieReward(); 
-				if(exitcode == 1){
-					SetExitCode(1);
+				if(exitcode == (int)ResultTaskBase.ExitCode.Game){
+					SetExitCode((int)ExitCode.Game);
 				}else{
-					SetExitCode(0);
+					SetExitCode((int)ExitCode.Title);
 				}
 				SetPhase(PHASE_EXIT);
 			}

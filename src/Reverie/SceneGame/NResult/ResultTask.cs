@@ -276,7 +276,7 @@ namespace Reverie.SceneGame.NResult
 				}
 			}
 			if (isSNSDialogClosed()) {
-				SetExitCode(0);
+				SetExitCode((int)ExitCode.Title);
 				SetPhase(PHASE_FADE_OUT);
 				return;
 			}
@@ -289,7 +289,7 @@ namespace Reverie.SceneGame.NResult
 				_DLog("retry");
 				ResultBootScene obj = GameObject.Find("ResultScene").GetComponent<ResultBootScene>();
 				obj.SetIntersAd();
-				SetExitCode(1);
+				SetExitCode((int)ExitCode.Game);
 				// Exit code 1 stays set. Leaving PHASE_AD depends on code outside this class.
 				SetPhase(PHASE_AD);
 			}
@@ -300,7 +300,7 @@ namespace Reverie.SceneGame.NResult
 				SoundManager.Play("se_cancel", false, 2 );
 
 				_DLog("title");
-				SetExitCode(0);
+				SetExitCode((int)ExitCode.Title);
 				SetPhase(PHASE_FADE_OUT);
 			}
 		}
@@ -350,7 +350,7 @@ namespace Reverie.SceneGame.NResult
 					//------------------
 					SoundManager.Play("se_cancel", false, 2 );
 				}
-				SetExitCode (0);
+				SetExitCode ((int)ExitCode.Title);
 				dlog (" to fadeout");
 				SetPhase (PHASE_FADE_OUT);
 			}

@@ -206,7 +206,7 @@ namespace Reverie.SceneGame.NResult
 		void _select() {
 
 			if (isSNSDialogClosed()) {
-				SetExitCode(0);
+				SetExitCode((int)ExitCode.Title);
 				SetPhase(PHASE_FADE_OUT);
 			}
 			if (fMenuSpriteFactory.IsButtonDecidedRetry()) {
@@ -217,7 +217,7 @@ namespace Reverie.SceneGame.NResult
 				SoundManager.Play("se_decision", false, 2 );
 				ResultBootScene obj = GameObject.Find("ResultScene").GetComponent<ResultBootScene>();
 				obj.SetIntersAd();
-				SetExitCode(1);
+				SetExitCode((int)ExitCode.Game);
 				SetPhase(PHASE_AD);
 
 			}
@@ -227,7 +227,7 @@ namespace Reverie.SceneGame.NResult
 				//------------------
 				_DLog("title");
 				SoundManager.Play("se_cancel", false, 2 );
-				SetExitCode(0);
+				SetExitCode((int)ExitCode.Title);
 				SetPhase(PHASE_FADE_OUT);
 			}
 		}

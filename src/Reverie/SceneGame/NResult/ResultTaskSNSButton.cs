@@ -37,7 +37,7 @@ namespace Reverie.SceneGame.NResult
 			{
 				get
 				{
-					return 1;
+					return (int)AssetBundleManager.AssetBundleType.Resource1;
 				}
 			}
 			
@@ -388,29 +388,29 @@ namespace Reverie.SceneGame.NResult
 				SetPhase( PHASE_INIT );
 			}
 			/// <summary>
-			/// Every button lookup uses f_menuSprites[0], which is valid only after __OpenMenu.
+			/// Every button lookup uses the bottom menu sprite, which is valid only after __OpenMenu.
 			/// </summary>
 			public bool IsButtonDecideSNSTwitter()
 			{
-				return f_menuSprites[0].IsButtonDecided("button_snstwitter");				
+				return f_menuSprites[(int)Define.MenuID.bottom].IsButtonDecided("button_snstwitter");				
 			}
 			public bool IsButtonDecideSNSReview()
 			{
-				return f_menuSprites[0].IsButtonDecided("button_snsreview");				
+				return f_menuSprites[(int)Define.MenuID.bottom].IsButtonDecided("button_snsreview");				
 			}
 			public bool IsButtonDecideSNSLine()
 			{
-				return f_menuSprites[0].IsButtonDecided("button_snsline");				
+				return f_menuSprites[(int)Define.MenuID.bottom].IsButtonDecided("button_snsline");				
 			}
 			public void InitInner(ResultTaskSNSButton owner)
 			{
 				finner = new Inner(owner);
 			}
 			public void _setScore(){
-				f_menuSprites[0].SetText( "text_score", string.Empty);
+				f_menuSprites[(int)Define.MenuID.bottom].SetText( "text_score", string.Empty);
 			}
 			public GameObject GetGameObjectMenuSprite(){
-				return f_menuSprites[0].GetGameObject();
+				return f_menuSprites[(int)Define.MenuID.bottom].GetGameObject();
 			}
 			private void _Init()
 			{
@@ -435,7 +435,7 @@ namespace Reverie.SceneGame.NResult
 				
 				if(!preValue)
 				{
-					f_menuSprites[0].SetScreenAlignment(AlviZa.Sprite.ScreenAlignment.Bottom);
+					f_menuSprites[(int)Define.MenuID.bottom].SetScreenAlignment(AlviZa.Sprite.ScreenAlignment.Bottom);
 					
 					finner.owner.InitPositionParent();
 				}

@@ -357,7 +357,7 @@ namespace AlviZa
 		/// <summary>
 		/// Returns true for positive values, false for negative ones, and the zero argument for 0.
 		/// </summary>
-		private bool IsNegativeNumber (int value, bool zero = true)
+		private bool IsPositiveNumber (int value, bool zero = true)
 		{
 			if (value == 0) {
 				return zero;
@@ -417,13 +417,13 @@ namespace AlviZa
 				/// Racket id looked up in MstItemDataList. When no master row has this id, name and
 				/// filename fall back to the bronze racket values.
 				/// </summary>
-				public int dialogtype = (int)RacketType.silver;
+				public int rackettype = (int)RacketType.silver;
 				public string name
 				{
 					get
 					{
 						string returnvalue = "銅のラケット";
-						ExcelMaster.ItemMstData ItemMst = GetMstCollectionInfoEntity(dialogtype);
+						ExcelMaster.ItemMstData ItemMst = GetMstItemData(rackettype);
 						if (ItemMst != null)
 						{
 							returnvalue = ItemMst.name;
@@ -437,7 +437,7 @@ namespace AlviZa
 					get
 					{
 						string returnvalue = "ItemBronzeRacket";
-						ExcelMaster.ItemMstData ItemMst = GetMstCollectionInfoEntity(dialogtype);
+						ExcelMaster.ItemMstData ItemMst = GetMstItemData(rackettype);
 						if (ItemMst != null)
 						{
 							returnvalue = ItemMst.imgname;
@@ -456,7 +456,7 @@ namespace AlviZa
 				f_InfoData = _InfoData;
 			}
 
-			static ExcelMaster.ItemMstData GetMstCollectionInfoEntity(int id)
+			static ExcelMaster.ItemMstData GetMstItemData(int id)
 			{
 				return ExcelMasterData.MstItemDataList.Find(e => e.id == id);
 			}

@@ -100,8 +100,8 @@ namespace AlviZa
 
 		private void sendNotification (string msg, int id)
 		{
-			int sabun = Utility.GetUnixTime (-1);
-			LocalnotifyObject.getInstance ().sendNotification (msg, sabun, id, 0);
+			int fireTime = Utility.GetUnixTime (-1);
+			LocalnotifyObject.getInstance ().sendNotification (msg, fireTime, id, 0);
 		}
 
 		/// <summary>
@@ -110,10 +110,10 @@ namespace AlviZa
 		/// </summary>
 		private void sendNotificationIntervalTime (string msg, int id, int intervaltime)
 		{
-			int sabun = Utility.GetUnixTime (-1) + intervaltime;
-			LocalnotifyObject.getInstance ().sendNotification (msg, sabun, id, intervaltime);
+			int fireTime = Utility.GetUnixTime (-1) + intervaltime;
+			LocalnotifyObject.getInstance ().sendNotification (msg, fireTime, id, intervaltime);
 
-			dlog ("time = " + sabun + " id = " + id + " msg = " + msg);
+			dlog ("time = " + fireTime + " id = " + id + " msg = " + msg);
 		}
 
 		private static void dlog (string msg)

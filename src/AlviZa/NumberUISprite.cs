@@ -56,23 +56,23 @@ namespace AlviZa
         //======================================================================
         public void UpdateChildObject(GameObject gameObject)
         {
-            foreach (Transform transform in gameObject.transform)
+            foreach (Transform childTransform in gameObject.transform)
             {
-                GameObject obj = transform.gameObject;
+                GameObject childObject = childTransform.gameObject;
 
-                obj.layer = SystemWork.RENDER_TARGET_2D;
+                childObject.layer = SystemWork.RENDER_TARGET_2D;
 
-                if (obj.name.IndexOf("number_") >= 0)
+                if (childObject.name.IndexOf("number_") >= 0)
                 {
                     NumberInfo numberInfo = new NumberInfo();
                     float width = default(float);
                     UISpriteInfo uiSpriteInfo = null;
 
-                    numberInfo.numberObject = obj;
+                    numberInfo.numberObject = childObject;
                     numberInfo.volume = 0L;
                     numberInfo.alignmentType = AlignmentType.Right;
 
-                    foreach (Transform child in transform)
+                    foreach (Transform child in childTransform)
                     {
                         uiSpriteInfo = new UISpriteInfo();
                         uiSpriteInfo.gameObject = child.gameObject;
@@ -106,12 +106,12 @@ namespace AlviZa
 
                     f_numberInfos.Add(numberInfo);
 
-                    SetNumberVolume(obj.name, 0);
+                    SetNumberVolume(childObject.name, 0);
                 }
 
                 // Goes down into every child, including digit groups, so nested "number_" objects
                 // are found and all descendants get the same layer.
-                UpdateChildObject(obj);
+                UpdateChildObject(childObject);
             }
         }
 

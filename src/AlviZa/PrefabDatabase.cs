@@ -18,7 +18,7 @@ namespace AlviZa
 			Text,
 			Panel
 		}
-		bool f_loaded;
+		bool f_loading;
 		public class PrefabInfo{
 			public PrefabDatabaseType type;
 			public GameObject prefab;
@@ -60,10 +60,10 @@ namespace AlviZa
 	
 		// Update is called once per frame
 		protected void Update () {
-			// The f_loaded flag stops a second LoadPrefab coroutine from starting while one is
+			// The f_loading flag stops a second LoadPrefab coroutine from starting while one is
 			// still draining the queue; it is set on the coroutine's first step and cleared only
 			// after the queue is empty.
-			if(f_loadQueue.Count > 0 && !f_loaded)
+			if(f_loadQueue.Count > 0 && !f_loading)
 			{
 				StartCoroutine("LoadPrefab");
 			}
@@ -82,7 +82,7 @@ namespace AlviZa
 		{
 			int count = 0;
 			
-			f_loaded = true;
+			f_loading = true;
 			// queueにプレハブがあるなら随時、読み込む
 			while(f_loadQueue.Count > 0)
 			{
@@ -134,7 +134,7 @@ namespace AlviZa
 					yield return 0;
 				}
 			}
-			f_loaded = false;
+			f_loading = false;
 		}
 		
 		/// <summary>
@@ -143,7 +143,7 @@ namespace AlviZa
 		/// </summary>
 		public bool IsLoading()
 		{
-			if(f_loaded == false && f_loadQueue.Count == 0)
+			if(f_loading == false && f_loadQueue.Count == 0)
 			{
 				// 全部読み込んだなら
 				return false;

@@ -208,7 +208,7 @@ namespace AlviZa
 		// phase moves to close, so each run opens the page once.
 		if(phaseTime == 0)
 		{
-			Message	pmessage = new Message();
+			Message	message = new Message();
 
 			Message.snstype pType = Message.snstype.twitter;
 			
@@ -217,19 +217,19 @@ namespace AlviZa
 				pType = Message.snstype.line;
 			}
 
-			pmessage.SetMessage(pType, f_rarryCount, f_score);
+			message.SetMessage(pType, f_rarryCount, f_score);
 
-			string pMessage = pmessage.Get(); 
+			string messageText = message.Get(); 
 
 			
 			switch(type)
 			{
 				case TYPE.FACEBOOK:
 				{
-					SNSPanel.OnFeedFacebook(pMessage
-										,pmessage.LinkURL()
-				                       	,pmessage.BackURL()
-				                       	,pmessage.Caption()
+					SNSPanel.OnFeedFacebook(messageText
+										,message.LinkURL()
+				                       	,message.BackURL()
+				                       	,message.Caption()
 				                       	);
 				}
 					break;
@@ -237,9 +237,9 @@ namespace AlviZa
 				case TYPE.TWITTER:
 				{
 					SNSPanel.OnFeedTwitter(
-						pMessage 
+						messageText 
 						, ""
-						, pmessage.LinkURL()
+						, message.LinkURL()
 						, "サンプルちゃんねる"
 						, "トミック")
 						;
@@ -249,11 +249,11 @@ namespace AlviZa
 				case TYPE.LINE:
 				{
 					
-					_DLog("line message = " + pMessage);
+					_DLog("line message = " + messageText);
 					
-					SNSPanel.OnFeedLINE(pMessage
+					SNSPanel.OnFeedLINE(messageText
 						, ""
-						, pmessage.LinkURL());
+						, message.LinkURL());
 					
 					_DLog("line message retval ");
 					

@@ -671,13 +671,13 @@ namespace AlviZa
         {
             // The big-endian bytes are reversed on a little-endian host before BitConverter reads
             // them in host byte order; it needs max of at least 4.
-            byte[] num = new byte[max];
-            for( int i = 0; i < num.Length; i++ )
+            byte[] bytes = new byte[max];
+            for( int i = 0; i < bytes.Length; i++ )
             {
-                num[i] = data[index+i];
+                bytes[i] = data[index+i];
             }
-            if( BitConverter.IsLittleEndian ) Array.Reverse( num );
-            return BitConverter.ToInt32( num, 0 );
+            if( BitConverter.IsLittleEndian ) Array.Reverse( bytes );
+            return BitConverter.ToInt32( bytes, 0 );
         }
         
         /// <summary>
@@ -689,14 +689,14 @@ namespace AlviZa
         /// </summary>
         public static string GetByteToString( byte[] data, int index, int max )
         {
-            byte[] title = new byte[max];
-            for( int i = 0; i < title.Length; i++ )
+            byte[] bytes = new byte[max];
+            for( int i = 0; i < bytes.Length; i++ )
             {
-                title[i] = data[index+i];
+                bytes[i] = data[index+i];
             }
             // The slice is decoded as UTF-8; padding bytes in the slice stay in the resulting
             // string.
-            return System.Text.Encoding.UTF8.GetString( title );
+            return System.Text.Encoding.UTF8.GetString( bytes );
         }
         
         /// <summary>
@@ -708,12 +708,12 @@ namespace AlviZa
         /// </summary>
         public static byte[] GetByteToByte( byte[] data, int index, int max )
         {
-            byte[] num = new byte[max];
-            for( int i = 0; i < num.Length; i++ )
+            byte[] bytes = new byte[max];
+            for( int i = 0; i < bytes.Length; i++ )
             {
-                num[i] = data[index+i];
+                bytes[i] = data[index+i];
             }
-            return num;
+            return bytes;
         }
         
         #region UnixTime

@@ -336,7 +336,7 @@ namespace Reverie.SceneGame.NResult
 			if (phaseTime == 15) {
 				fdialog = AddTask(typeof( Dialog ), "dialog", true) as Dialog;
 				Dialog.RacketDialog.InfoData data = new Dialog.RacketDialog.InfoData();
-				data.dialogtype = f_GetedRacketType;
+				data.rackettype = f_GetedRacketType;
 				fdialog.InitializedRacket (Dialog.DialogType.Ok, string.Empty, data, -10000f);
 				// The reward is saved when the dialog opens, not when it closes.
 				PlayerData.RacketType = f_GetedRacketType;

@@ -255,7 +255,7 @@ namespace Reverie.SceneGame.NResult
 			if(!OpenedDialog){
 				fdialog = AddTask(typeof(AlviZa.Dialog), "dialog", true) as AlviZa.Dialog;
 				AlviZa.Dialog.RacketDialog.InfoData _infoData = new AlviZa.Dialog.RacketDialog.InfoData();
-				_infoData.dialogtype = racket_type;
+				_infoData.rackettype = racket_type;
 				fdialog.InitializedRacket( AlviZa.Dialog.DialogType.Ok, string.Empty, _infoData, -10000f, AlviZa.Dialog.AnimationType.Scaling);
 				// The racket is granted and saved when the dialog appears, not when it is
 				// dismissed.

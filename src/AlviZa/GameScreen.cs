@@ -43,8 +43,7 @@ namespace AlviZa
 
     public void AdjustAutoResolution(GameCamera mainCamera)
     {
-      ResolutionMode mode = ResolutionMode.Mode640x960;
-      Adjust( mainCamera, mode, Utility.ToColor(0,0,0,255));
+      Adjust( mainCamera, ResolutionMode.Mode640x960, Utility.ToColor(0,0,0,255));
     }
 
     public void Adjust(GameCamera mainCamera, ResolutionMode resolution = ResolutionMode.Mode640x960)
@@ -54,8 +53,8 @@ namespace AlviZa
 
     public void Adjust(GameCamera mainCamera, ResolutionMode resolution, Color color)
     {
-      float sw = (float)Screen.width;
-      float sh = (float)Screen.height;
+      float sw = Screen.width;
+      float sh = Screen.height;
       Adjust(mainCamera, resolution, color, sw, sh);
     }
 
@@ -218,8 +217,8 @@ namespace AlviZa
 
     public void Adjust(Camera camera, ResolutionMode resolution, Color color)
     {
-      float sw = (float)Screen.width;
-      float sh = (float)Screen.height;
+      float sw = Screen.width;
+      float sh = Screen.height;
       Adjust(camera, resolution, color, sw, sh);
     }
 
@@ -353,8 +352,8 @@ namespace AlviZa
       dlog("! GetAdjustCameraSetting s---");
 
       // カメラに影響受けずにスクリーン情報取れるようにする
-      float sw = (float)Screen.width;
-      float sh = (float)Screen.height;
+      float sw = Screen.width;
+      float sh = Screen.height;
 
       dlog("__________ sw:" + sw);
       dlog("__________ sw:" + sw);

@@ -72,14 +72,11 @@ namespace AlviZa
 			}
 			if (phaseTime == 30) {
 				dlog ("GetText localpush");
-				string text1 = Utility.GetText ("localpush", 1);
-				sendNotificationIntervalTime (text1, 1, intervaltimes [0]);
+				sendNotificationIntervalTime (Utility.GetText ("localpush", 1), 1, intervaltimes [0]);
 
-				string text2 = Utility.GetText ("localpush", 3);
-				sendNotificationIntervalTime (text2, 2, intervaltimes [1]);
+				sendNotificationIntervalTime (Utility.GetText ("localpush", 3), 2, intervaltimes [1]);
 
-				string text3 = Utility.GetText ("localpush", 5);
-				sendNotificationIntervalTime (text3, 3, intervaltimes [2]);
+				sendNotificationIntervalTime (Utility.GetText ("localpush", 5), 3, intervaltimes [2]);
 
 				return;
 			}

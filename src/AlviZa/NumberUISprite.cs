@@ -65,7 +65,7 @@ namespace AlviZa
                 if (childObject.name.IndexOf("number_") >= 0)
                 {
                     NumberInfo numberInfo = new NumberInfo();
-                    float width = default(float);
+                    float width = 0f;
                     UISpriteInfo uiSpriteInfo = null;
 
                     numberInfo.numberObject = childObject;
@@ -96,8 +96,8 @@ namespace AlviZa
                     // The largest value the digits can show. Example: 4 digit children give 9999.
                     // No digit children leave the list empty, and reading its first and last
                     // entries below throws.
-                    numberInfo.volumeMax = ((long)Mathf.Pow(10f, (float)numberInfo.uiSpriteInfos.Count) - 1L);
-                    numberInfo.leftPoint = numberInfo.uiSpriteInfos[numberInfo.uiSpriteInfos.Count - 1].gameObject.transform.localPosition.x; ;
+                    numberInfo.volumeMax = ((long)Mathf.Pow(10f, numberInfo.uiSpriteInfos.Count) - 1L);
+                    numberInfo.leftPoint = numberInfo.uiSpriteInfos[numberInfo.uiSpriteInfos.Count - 1].gameObject.transform.localPosition.x;
                     numberInfo.rightPoint = numberInfo.uiSpriteInfos[0].gameObject.transform.localPosition.x;
                     // Width and totalWidth come from the local X scale of the last child read.
                     numberInfo.totalWidth = numberInfo.uiSpriteInfos.Count * width;
@@ -235,14 +235,14 @@ namespace AlviZa
                         // Left: the highest shown digit sits on leftPoint and the ones digit lands
                         // maxDigitNumber steps to its right. Example: step 20 and 3 digits shown
                         // gives ones at leftPoint + 40.
-                        firstPoint = numberInfo.leftPoint + width * (float)maxDigitNumber;
+                        firstPoint = numberInfo.leftPoint + width * maxDigitNumber;
                         break;
                     case AlignmentType.Center:
                         // Center: start from the midpoint, then move right by half the shown span
                         // so the digits sit evenly around it. Example: 3 digits shown give an
                         // offset of 1 step.
                         firstPoint = numberInfo.leftPoint + ((numberInfo.rightPoint - numberInfo.leftPoint) / 2f);
-                        firstPoint += (((float)maxDigitNumber / 2f) * width);
+                        firstPoint += ((maxDigitNumber / 2f) * width);
                         break;
                     case AlignmentType.Right:
                         firstPoint = numberInfo.rightPoint;

@@ -87,14 +87,13 @@ namespace AlviZa
 
         public bool getFlag()
         {
-            bool ret = flag;
-            return ret;
+            return flag;
         }
         private IEnumerator StartTimerFlag()
         {
             while (true)
             {
-                float waitsec = (float)WAITSECONDS;     // 次回定期処理時間
+                float waitsec = WAITSECONDS;     // 次回定期処理時間
                 flag = true;
 
                 dlog(" flag " + flag + " waitsec = " + waitsec);

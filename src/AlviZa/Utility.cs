@@ -591,8 +591,7 @@ namespace AlviZa
             GameObject camera = GameObject.Find( name );
             if( camera != null )
             {
-                Camera ca = camera.GetComponent<Camera>();
-                return ca;
+                return camera.GetComponent<Camera>();
             }
             return null;
         }
@@ -726,10 +725,9 @@ namespace AlviZa
         {
             // -1 means the current local time, so a tick value of -1 cannot itself be passed.
             if( ticks == -1 ) ticks = DateTime.Now.Ticks;
-            DateTime d = new DateTime(1970,1,1);
             // The base is local, so this counts seconds since local midnight of 1970-01-01, not
             // UTC epoch seconds; the cast to int overflows past 2038.
-            DateTime baseTime = d.ToLocalTime();
+            DateTime baseTime = new DateTime(1970,1,1).ToLocalTime();
             return (int)( ( ticks - baseTime.Ticks ) / TimeSpan.TicksPerSecond );
         }
         
@@ -740,8 +738,7 @@ namespace AlviZa
         /// <returns>指定時刻</returns>
         public static System.DateTime UnixTimeToDateTime( int unixTime )
         {
-            DateTime d = new DateTime(1970,1,1);
-            DateTime baseTime = d.ToLocalTime();
+            DateTime baseTime = new DateTime(1970,1,1).ToLocalTime();
             // Pairs with GetUnixTime and uses the same local-midnight base.
             return baseTime.AddSeconds( unixTime );
         }
@@ -1256,7 +1253,7 @@ namespace AlviZa
         /// <param name="ch">文字.</param>
         private static bool IsRightWrite( char ch )
         {
-            int code = (int)ch;
+            int code = ch;
             if( 0x0600 <= code && code <= 0x06FF ||
                 0x0750 <= code && code <= 0x077F ||
                 0xFB50 <= code && code <= 0xFDFF ||

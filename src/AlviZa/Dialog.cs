@@ -452,7 +452,7 @@ namespace AlviZa
 			public RacketDialog(Dialog owner, InfoData _InfoData)
 			{
 				this.owner = owner;
-				this.owner.pdb.LoadMenuSyncOnly(menu_list, "MenuPrefabs/@@@@@/dialog/", 1);
+				this.owner.pdb.LoadMenuSyncOnly(menu_list, "MenuPrefabs/@@@@@/dialog/", (int)AssetBundleManager.AssetBundleType.Resource1);
 				f_InfoData = _InfoData;
 			}
 
@@ -463,23 +463,23 @@ namespace AlviZa
 
 			public void Destroy()
 			{
-				owner.pdb.UnloadMenu(menu_list, 1);
+				owner.pdb.UnloadMenu(menu_list, (int)AssetBundleManager.AssetBundleType.Resource1);
 			}
 
 			public void OnCreate()
 			{
 				owner.f_dialogbase = "menu_dialog_racket";
-				owner.f_menuSprites[0].SetMenu("menu_dialog_racket", true, 1);
-				owner.f_menuSprites[0].SetPosition(0, 0, owner.f_layer);
+				owner.f_menuSprites[MENU_DIALOG].SetMenu("menu_dialog_racket", true, (int)AssetBundleManager.AssetBundleType.Resource1);
+				owner.f_menuSprites[MENU_DIALOG].SetPosition(0, 0, owner.f_layer);
 				//テキスト
 				string text = Utility.GetText("dialog", 2);
 				// In the source text, '▽' marks a line break and 'Ａ' is replaced by the racket
 				// name.
 				string retext = Utility.ReplaceString(text, '▽', "\n");
 				retext = Utility.ReplaceString(retext, 'Ａ', f_InfoData.name);
-				owner.f_menuSprites[0].SetText("text_00", retext);
+				owner.f_menuSprites[MENU_DIALOG].SetText("text_00", retext);
 				// ボタンの配置
-				owner.f_menuSprites[0].SetVisible("button_return", true);
+				owner.f_menuSprites[MENU_DIALOG].SetVisible("button_return", true);
 				// HideButtonAll also hides button_return, which was just made visible, so
 				// ShowButton must follow it to show Return again.
 				owner.HideButtonAll();
@@ -487,7 +487,7 @@ namespace AlviZa
 				owner.ShowButton(ButtonType.Return);
 
 				//各ラケットを設定する
-				owner.f_menuSprites[0].ChangeSprite("img_racket", f_InfoData.filename);
+				owner.f_menuSprites[MENU_DIALOG].ChangeSprite("img_racket", f_InfoData.filename);
 
 			}
 

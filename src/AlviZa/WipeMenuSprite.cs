@@ -408,7 +408,7 @@ namespace AlviZa {
 		/// </summary>
 		public void CreatePlaneSprite(int no = SPRITE_MAIN, int sortinorder = 1) {
 			if(!f_createdPlaneSprite) {
-				f_sprites[SPRITE_MAIN + no].SetMenu("menu_plane_sprite", true, 1);
+				f_sprites[SPRITE_MAIN + no].SetMenu("menu_plane_sprite", true, (int)AssetBundleManager.AssetBundleType.Resource1);
 				f_createdPlaneSprite = true;
 				f_sprites[SPRITE_MAIN + no].SetOrderLayer(sortinorder);
 			}
